@@ -1,0 +1,10 @@
+using System.Drawing;
+
+namespace TELNORO.Mobile.Infrastructure.Application
+{
+    public interface IRenderer
+    {
+        Size GetImageResolution(string path);
+        Size GetVideoResolution(string path);
+    }
+}

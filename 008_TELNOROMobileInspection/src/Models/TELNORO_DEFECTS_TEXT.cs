@@ -1,0 +1,33 @@
+using TELNORO.Framework.Entity;
+using SQLite;
+using System;
+
+namespace TELNORO.Mobile.Inspection.Models
+{
+	/// <summary>
+	/// Free text for a defect. It is keyed by DEFECT_ITEM_ID, so each defect has at most one text
+	/// row.
+	/// </summary>
+	public class TELNORO_DEFECTS_TEXT : IBASSEntity
+	{
+		[PrimaryKey]
+		public string DEFECT_ITEM_ID { get; set; } = null;
+
+		public string DEFECT_FREETEXT { get; set; } = null;
+
+		public decimal? REC_DELETED { get; set; } = null;
+
+		public string REC_CREATOR { get; set; } = null;
+
+		public DateTime? REC_CREDATE { get; set; } = null;
+
+		public string REC_REVISOR { get; set; } = null;
+
+		public string REC_REVDBID { get; set; } = null;
+
+		public DateTime? REC_REVDATE { get; set; } = null;
+
+		public DateTime? REC_REPLDATE { get; set; } = null;
+
+	}
+}
