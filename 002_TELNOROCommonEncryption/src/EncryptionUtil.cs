@@ -60,7 +60,7 @@ namespace TELNORO.Common.Encryption
 			MemoryStream mStream = new MemoryStream(bArry);
 			CryptoStream cStream = new CryptoStream(mStream, DESKey.CreateDecryptor(genKey(), genVI()), CryptoStreamMode.Read);
 			byte[] buffer = new byte[bArry.Length];
-			cStream.Read(buffer, 0, buffer.Length);
+			cStream.ReadAtLeast(buffer, buffer.Length, false);
 			ASCIIEncoding dStream = new ASCIIEncoding();
 			string tmp = dStream.GetString(buffer);
 			mStream.Close();

@@ -518,7 +518,7 @@ namespace TELNORO.Common.Encryption.V2
         {
             var salt = Encryption.ToBytes<ASCIIEncoding>("INTERNAL_SALT_PLACEHOLDER");
 
-            var rijndael = Rijndael.Create();
+            var rijndael = new Rijndael256();
             rijndael.KeySize = 256;
             rijndael.BlockSize = 256;
             rijndael.Mode = CipherMode.CBC;

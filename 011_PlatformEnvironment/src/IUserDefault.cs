@@ -1,7 +1,9 @@
-namespace TELNORO.Mobile.Infrastructure.Application
+namespace Platform.Environment
 {
     public interface IUserDefault
     {
+        static IUserDefault Default { get; set; }
+
         bool HasKey(string key);
         void RemoveKey(string key);
         bool GetBool(string key);
