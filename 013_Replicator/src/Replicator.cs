@@ -1,4 +1,4 @@
-using Distributor;
+using Replicator.Distributor;
 
 using System;
 using System.Threading;
@@ -60,12 +60,12 @@ namespace Replicator
 		/// Runs one distributor-level step inside a fresh logger, progress, transfer and allocator
 		/// scope, all disposed when the step finishes or throws.
 		/// </summary>
-		private async Task ExecuteDistributorTaskAsync(Func<Distributor.Distributor.Context, Task> task, int buffer, DynamicObject global, ResourceCollection resources, CancellationToken token)
+		private async Task ExecuteDistributorTaskAsync(Func<Context, Task> task, int buffer, DynamicObject global, ResourceCollection resources, CancellationToken token)
 		{
 			using (Logger logger = new(this, this.Distributor))
 			using (PartialProgress progress = new(this, this._Progress, this.Distributor))
 			using (Transfer transfer = new(this, this.Distributor, buffer))
-			using (Distributor.Distributor.Context context = new()
+			using (Context context = new()
 			{
 				_VersionRange = this._VersionRange,
 				_Token = token,
@@ -74,8 +74,8 @@ namespace Replicator
 				_Transfer = transfer,
 				_GlobalEnvironment = global
 			})
-			using (Distributor.Distributor.Context transfer_context = transfer._Context = (Distributor.Distributor.Context)context.Clone())
-			using (Distributor.Distributor.Context allocator_context = (Distributor.Distributor.Context)context.Clone())
+			using (Context transfer_context = transfer._Context = (Context)context.Clone())
+			using (Context allocator_context = (Context)context.Clone())
 			using (context._Allocator = new(allocator_context, resources))
 			{
 				// The transfer and allocator contexts are clones of the main context; clearing
@@ -136,7 +136,7 @@ namespace Replicator
 						VersionBuilder version_builder = builders[i];
 						using (Logger version_logger = new(this, version_builder))
 						using (PartialProgress version_progress = new(this, this._Progress, version_builder))
-						using (Distributor.Distributor.Context version_context = new()
+						using (Context version_context = new()
 						{
 							_VersionRange = this._VersionRange,
 							_Version = this._VersionRange[i],
@@ -154,9 +154,9 @@ namespace Replicator
 							version_progress.Set();
 
 							using (Transfer version_transfer = new(this, version_builder, buffer))
-							using (Distributor.Distributor.Context version_transfer_context = version_transfer._Context = (Distributor.Distributor.Context)version_context.Clone())
+							using (Context version_transfer_context = version_transfer._Context = (Context)version_context.Clone())
 							{
-								using (Distributor.Distributor.Context version_allocator_context = (Distributor.Distributor.Context)version_transfer_context.Clone())
+								using (Context version_allocator_context = (Context)version_transfer_context.Clone())
 								using (version_context._Allocator = new(version_allocator_context, resources))
 								{
 									version_allocator_context._Transfer = version_context._Transfer = version_transfer;
@@ -193,7 +193,7 @@ namespace Replicator
 									using (PartialProgress instructor_partial_progress = new(this, this._Progress, instructor))
 									using (Progress instructor_progress = new(this, this._Progress, instructor))
 									using (Transfer instructor_transfer = new(this, instructor, buffer))
-									using (Distributor.Distributor.Context instructor_allocator_context = instructor._Context = (Distributor.Distributor.Context)version_context.Clone())
+									using (Context instructor_allocator_context = instructor._Context = (Context)version_context.Clone())
 									{
 										instructor_allocator_context._Logger = instructor_logger;
 										instructor_allocator_context._Progress = instructor_progress;
@@ -203,7 +203,7 @@ namespace Replicator
 										// partial progress instead of the command's full progress,
 										// so allocation reports stay separate from the command's
 										// own progress.
-										using (Distributor.Distributor.Context instructor_transfer_context = instructor_transfer._Context = new Distributor.Distributor.Context()
+										using (Context instructor_transfer_context = instructor_transfer._Context = new Context()
 										{
 											_VersionRange = this._VersionRange,
 											_Version = instructor_allocator_context._Version,
@@ -211,7 +211,7 @@ namespace Replicator
 											_Logger = instructor_logger,
 											_Progress = instructor_partial_progress
 										})
-										using (Distributor.Distributor.Context instructor_transprogress_context = (Distributor.Distributor.Context)instructor_transfer_context.Clone())
+										using (Context instructor_transprogress_context = (Context)instructor_transfer_context.Clone())
 										using (Allocator instructor_allocator = instructor_allocator_context._Allocator = new(instructor_transprogress_context, resources))
 										{
 											instructor_transprogress_context._Transfer = instructor_transfer;
@@ -224,7 +224,7 @@ namespace Replicator
 
 								// The allocator from the preparation block was disposed with it,
 								// so completion gets a new one on the same resources.
-								using (Distributor.Distributor.Context version_finalizing_context = (Distributor.Distributor.Context)version_transfer_context.Clone())
+								using (Context version_finalizing_context = (Context)version_transfer_context.Clone())
 								using (Allocator version_finalizing_allocator = version_context._Allocator = new(version_finalizing_context, resources))
 								{
 									version_finalizing_context._Transfer = version_context._Transfer;

@@ -9,6 +9,6 @@ namespace Replicator
 	{
 		public ResourceCollection? Resources { get; set; }
 		public Int32 BufferSize { get; set; } = 1024;
-		public Object GlobalEnvironment { get; } = new DynamicCollection();
+		public dynamic GlobalEnvironment { get; } = new DynamicCollection();
 	}
 }

@@ -9,13 +9,13 @@ namespace Replicator
 	/// </summary>
 	public class Transfer : IDisposable
 	{
-		internal Distributor.Distributor.Context? _Context;
+		internal Context? _Context;
 		private ITransferListener? _Listerner;
 		private Boolean _IsDisposed;
 
 		public String? Source { get; }
 		public Int32 BufferSize { get; }
-		protected Distributor.Distributor.Context Context
+		protected Context Context
 		{
 			get
 			{

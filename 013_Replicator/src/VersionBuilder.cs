@@ -13,11 +13,11 @@ namespace Replicator
 	public abstract class VersionBuilder
 	{
 		public abstract void OnCommandCreating(VersionBuilder.Builder builder);
-		public virtual Task<Boolean> OnPreparationAsync(Distributor.Distributor.Context context)
+		public virtual Task<Boolean> OnPreparationAsync(Context context)
 		{
 			return Task.FromResult(true);
 		}
-		public virtual Task OnCompletionAsync(Distributor.Distributor.Context context)
+		public virtual Task OnCompletionAsync(Context context)
 		{
 			return Task.CompletedTask;
 		}
@@ -70,7 +70,7 @@ namespace Replicator
 				return command;
 			}
 
-			internal ReadOnlyCollection<Instructor> Compile(Distributor.Distributor.Context context)
+			internal ReadOnlyCollection<Instructor> Compile(Context context)
 			{
 				StringBinder binder = new()
 				{

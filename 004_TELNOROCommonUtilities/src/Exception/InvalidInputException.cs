@@ -1,4 +1,4 @@
-using TELNORO.Common.Exceptions;
+using TELNORO.Common.Utilities.Exception;
 using System;
 
 namespace TELNORO.Common.Utilities.Exception

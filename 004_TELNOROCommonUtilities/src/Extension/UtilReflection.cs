@@ -181,7 +181,7 @@ namespace TELNORO.Common.Utilities.Extension
         /// <typeparam name="TSource">The class that have the property to be get.</typeparam>
         /// <param name="property">The generic type's property.</param>
         /// <returns><see cref="IEnumerable{string}"/></returns>
-        public static IEnumerable<string> GetPropertiesName<TSource>(Expression<Func<TSource, object>> property)
+        public static IEnumerable<string> GetPropertiesName<TSource>(this Expression<Func<TSource, object>> property)
         {
             // Same four accepted shapes as GetPropertiesInfo, with the same deferred failure on
             // enumeration.
@@ -226,7 +226,7 @@ namespace TELNORO.Common.Utilities.Extension
         /// <param name="args">The generic type's properties.</param>
         /// <returns>[Property-Name[]]</returns>
         [Obsolete]
-        public static string[] GetPropertiesName<TSource>(params Expression<Func<TSource, object>>[] args)
+        public static string[] GetPropertiesName<TSource>(this Expression<Func<TSource, object>>[] args)
             => args.Select(x => GetPropertyName(x)).ToArray();
 
         /// <summary>
@@ -249,7 +249,7 @@ namespace TELNORO.Common.Utilities.Extension
         /// <param name="properties">The generic type's properties name.</param>
         /// <returns>[Property-Name[]]</returns>
         [Obsolete]
-        public static string[] GetPropertiesName<TSource>(Expression<Func<TSource, object[]>> properties)
+        public static string[] GetPropertiesName<TSource>(this Expression<Func<TSource, object[]>> properties)
             => ((NewArrayExpression)properties.Body).Expressions
                                                         .Select(x => (x as MemberExpression ?? (MemberExpression)((UnaryExpression)x).Operand).Member.Name)
                                                         .ToArray();
