@@ -60,6 +60,7 @@ namespace TELNORO.Common.Encryption
             }
             cs.FlushFinalBlock();
             fStreamInput.Close();
+            msPlainText.Position = 0;
 
             return msPlainText;
         }

@@ -31,7 +31,7 @@ namespace TELNORO.Event.Progress
 
         private protected long _Position;
         private protected long _Speed;
-        private protected DateTime _Finish;
+        private protected DateTime? _Finish;
 
         public ProgressEventArgs(long length)
         {
