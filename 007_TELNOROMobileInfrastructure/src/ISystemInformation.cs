@@ -11,7 +11,7 @@ namespace TELNORO.Mobile.Infrastructure.Application
 {
     public interface ISystemInformation
     {
-        IUserDefault UserDefault { get; }
+        global::Platform.Environment.IUserDefault UserDefault { get; }
         Idiom Idiom { get; }
         string BrandName { get; }
         string ModelName { get; }

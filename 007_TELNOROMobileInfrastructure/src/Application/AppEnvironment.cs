@@ -20,7 +20,7 @@ namespace TELNORO.Mobile.Infrastructure.Application
 		public ISystemInformation Information { get; }
 		public MobileDistributor Distributor { get; }
 
-		public IUserDefault UserDefault => Information.UserDefault;
+		public global::Platform.Environment.IUserDefault UserDefault => Information.UserDefault;
 
 		public IODirectory RootDirectory { get; }
 
@@ -51,7 +51,7 @@ namespace TELNORO.Mobile.Infrastructure.Application
 				if (this.UserDefault.GetString(DbPathKey).IsNullOrWhiteSpace())
 					return false;
 
-				if (File.Exists(DefaultDbConnectionPath))
+				if (System.IO.File.Exists(DefaultDbConnectionPath))
 					return true;
 
 				this.UserDefault.RemoveKey(DbPathKey);

@@ -58,7 +58,7 @@ namespace TELNORO.Mobile.Infrastructure.Application
 		{
 			_FileName = System.IO.Path.GetFileName(Path);
 			_Extension = System.IO.Path.GetExtension(Path)?.ToLower();
-			_Existed = File.Exists(Path);
+			_Existed = System.IO.File.Exists(Path);
 		}
 
 		private void SetValue<TSource>(ref TSource field, TSource value)

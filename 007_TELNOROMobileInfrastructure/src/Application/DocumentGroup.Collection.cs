@@ -6,7 +6,7 @@ namespace TELNORO.Mobile.Infrastructure.Application
     /// <summary>
     /// Class <c>DocumentGroup</c> model represents a collection of document .
     /// </summary>
-    public class DocumentGroup : IReadOnlyList<Document>, ITracker, INotifyCollectionChanged
+    public partial class DocumentGroup : IReadOnlyList<Document>, ITracker, INotifyCollectionChanged
     {
         /// <summary>
         /// Event  <c>CollectionChanged</c> model represents the collection Changed

@@ -106,7 +106,7 @@ namespace TELNORO.Mobile.Infrastructure.File
 
             // The same path is passed as source and target. Only metadata is read here.
             var decrypt = new FileDecrypt(1000000, path, path);
-            if (!decrypt.IsFileReadable() || decrypt.MetadataType != MetadataType.String)
+            if (!decrypt.IsFileReadable() || decrypt.MetadataType != MetadataType.Json)
                 new IOException("Not a valid file.").Throw();
 
             // Metadata must be a JSON object of string values carrying all five keys, with

@@ -15,6 +15,7 @@ using Replicator.Resource.Http;
 
 namespace TELNORO.Mobile.Infrastructure.Synchronization
 {
+    using File = System.IO.File;
     /// <summary>
     /// Pushes changed documents and their item links to the server, uploading files first and then
     /// marking rows as copied locally.

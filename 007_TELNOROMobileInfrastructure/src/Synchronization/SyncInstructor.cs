@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using Replicator;
 using Replicator.Resource.DbClient;
 using Replicator.Resource.Http;
-using Replicator.Resource.Sqlite.Client;
+using TELNORO.Mobile.Infrastructure.SQLite;
 using System;
 using System.Collections.Generic;
 using System.IO;
