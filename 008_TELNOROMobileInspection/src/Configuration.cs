@@ -8,7 +8,6 @@ using TELNORO.Mobile.Infrastructure.SQLite;
 using TELNORO.Mobile.Inspection.Models;
 using TELNORO.Mobile.Inspection.Synchronization;
 using TELNORO.Mobile.Inspection.Utilities;
-using TELNORO.Mobile.Inspection.Views;
 using Platform.Environment;
 using Replicator;
 using Replicator.Resource.DbClient;
@@ -147,7 +146,7 @@ namespace TELNORO.Mobile.Inspection
                 if (db_info.PRODUCT_CODE != AppSetting.PRODUCT_CODE || db_info.BN_VERSION != AppSetting.BN_VERSION)
                     throw new CredentialException($"'{db_info.PRODUCT_NAME}' is not compatible");
                 // The database schema version must be the newest the distributor knows.
-                if (!((Replicator.Distributor)AppSetting.DISTRIBUTOR).IsNewest(((Replicator.Distributor)AppSetting.DISTRIBUTOR).GetVersion(db_info.DB_VERSION)))
+                if (!AppSetting.DISTRIBUTOR.IsNewest(AppSetting.DISTRIBUTOR.GetVersion(db_info.DB_VERSION)))
                     throw new CredentialException($"'v{db_info.DB_VERSION}' is not supported");
 
                 CredentialConfiguration.UpdateDeviceInfoIfNotExisted(db_info, connection, AppSetting.DEVICE_ID, "SYS");

@@ -129,24 +129,24 @@ namespace TELNORO.Mobile.Inspection
         public int SaveFinding(TELNORO_FINDING TELNORO_FINDING, TELNORO_RPT_TRX TELNORO_RPT_TRX, REPORT_FINDING_DETAIL report, DateTime datetime, REPORT_EVENT_INFO info)
         {
             int IResult = 0;
-            var id = TELNOROFirstOrDefault("SELECT 1 FROM TELNORO_FINDING WHERE REC_DELETED = 0 AND FIND_ITEM_ID = @P0 LIMIT 1", TELNORO_FINDING.FIND_ITEM_ID);
+            var id = TELNOROFirstOrDefault("SELECT 1 FROM TELNORO_FINDING WHERE REC_DELETED = 0 AND FINDING_ITEM_ID = @P0 LIMIT 1", TELNORO_FINDING.FINDING_ITEM_ID);
 
             if (id == null)
                 IResult += TELNOROExecute(ScriptPrepare(TELNORO_FINDING).ToInsertCommand());
             else
-                IResult += TELNOROExecute(ScriptPrepare(TELNORO_FINDING).Select(x => new object[] { x.FIND_ITEM_ID, x.RPT_CATEGORY_ID, x.CATEGORY_ID, x.TITLE, x.DESCRIPTION, x.PLACE, x.REFERENCE, x.DUE_DATE, x.TYPE_CODE, x.ORG_UNIT_ID, x.LEAD_AUDITOR_ID, x.SHIPYARD_REP, x.REC_REVISOR, x.REC_REVDATE, x.REC_REPLDATE }).ToUpdateCommand());
+                IResult += TELNOROExecute(ScriptPrepare(TELNORO_FINDING).Select(x => new object[] { x.FINDING_ITEM_ID, x.RPT_CATEGORY_ID, x.CATEGORY_ID, x.TITLE, x.DESCRIPTION, x.PLACE, x.REFERENCE, x.DUE_DATE, x.TYPE_CODE, x.ORG_UNIT_ID, x.LEAD_AUDITOR_ID, x.SHIPYARD_REP, x.REC_REVISOR, x.REC_REVDATE, x.REC_REPLDATE }).ToUpdateCommand());
 
             if (TELNOROFirstOrDefault("SELECT 1 FROM TELNORO_RPT_TRX WHERE REC_DELETED = 0 AND RPT_REC = @P0 LIMIT 1", TELNORO_RPT_TRX.RPT_REC) == null)
                 IResult += TELNOROExecute(ScriptPrepare(TELNORO_RPT_TRX).ToInsertCommand());
             else
                 IResult += TELNOROExecute(ScriptPrepare(TELNORO_RPT_TRX).SetPK(x => x.RPT_REC).Select(x => new object[] { x.RPT_REC, x.LOC_ID, x.REC_REVISOR, x.REC_REVDATE, x.REC_REPLDATE }).ToUpdateCommand());
 
-            report.DOCUMENT_MANAGER.SetItemId(report.RPT_REC = TELNORO_FINDING.FIND_ITEM_ID); 
+            report.DOCUMENT_MANAGER.SetItemId(report.RPT_REC = TELNORO_FINDING.FINDING_ITEM_ID); 
             report.DOCUMENT_MANAGER.SetCategoryId(ReportFindingId);
             report.Commit();
             IResult += TELNORO.Mobile.Inspection.DocumentManager.Save(report.DOCUMENT_MANAGER, datetime);
 
-            info.RPT_REC = TELNORO_FINDING.FIND_ITEM_ID;
+            info.RPT_REC = TELNORO_FINDING.FINDING_ITEM_ID;
             info.RPT_CATEGORY_ID = ReportFindingId;
             info.CATEGORY_ID = ReportFindingId;
             info.TITLE = TELNORO_FINDING.TITLE;

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using TELNORO.Common.Utilities;
 using TELNORO.Common.Utilities.Extension;
-using TELNORO.Mobile.Infrastructure.Extensions;
 using TELNORO.Mobile.Inspection.Models;
 using TELNORO.Mobile.Inspection.Utilities;
-using TELNORO.Mobile.Login;
-using TELNORO.Replicator;
 using static TELNORO.Mobile.Inspection.AppSetting;
 
 namespace TELNORO.Mobile.Inspection

@@ -1,5 +1,4 @@
 using TELNORO.Common.Utilities.Extension;
-using TELNORO.Framework.Entity.SQLite.Search;
 using SQLite;
 using System;
 using System.Collections.Generic;

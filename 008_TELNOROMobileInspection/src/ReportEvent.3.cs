@@ -1,10 +1,6 @@
-using TELNORO.Background;
-using TELNORO.Common.Encryption.Extension;
 using TELNORO.Common.Utilities.Extension;
 using TELNORO.Mobile.Inspection.Models;
 using TELNORO.Mobile.Inspection.Utilities;
-using TELNORO.Service;
-using Replicator.Resource.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,4 @@
 using TELNORO.Common.Utilities.Extension;
-using TELNORO.Framework.Entity.SQLite.Search;
-using TELNORO.Mobile.Infrastructure.Document;
 using SQLite;
 using System;
 using System.Threading.Tasks;

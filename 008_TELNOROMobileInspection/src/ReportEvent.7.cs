@@ -10,7 +10,7 @@ namespace TELNORO.Mobile.Inspection
         /// location rows, then the creation history, causes, actions, documents and the summary. A
         /// null id means a new report. Returns the sum of the counts from every step.
         /// </summary>
-        public static async System.Threading.Tasks.Task<int> SaveDocumentAsync(string id, TELNORO_RPT_MAIN TELNORO_RPT_MAIN, TELNORO_RPT_EVENTDETAIL TELNORO_RPT_EVENTDETAIL, TELNORO_RPT_EVENT TELNORO_RPT_EVENT, TELNORO_RPT_CARNC TELNORO_RPT_CARNC, TELNORO_RPT_VSLACTION TELNORO_RPT_VSLACTION, TELNORO_RPT_TRX TELNORO_RPT_TRX, System.DateTime datetime, REPORT_NC_DETAIL report, REPORT_EVENT_INFO info)
+        public static async System.Threading.Tasks.Task<int> SaveDocumentAsync(string id, TELNORO_RPT_MAIN TELNORO_RPT_MAIN, TELNORO_RPT_EVENTDETAIL TELNORO_RPT_EVENTDETAIL, TELNORO_RPT_EVENT TELNORO_RPT_EVENT, TELNORO_RPT_CARNC TELNORO_RPT_CARNC, TELNORO_RPT_VSLACTION TELNORO_RPT_VSLACTION, TELNORO_RPT_TRX TELNORO_RPT_TRX, System.DateTime datetime, REPORT_AI_NA_DETAIL report, REPORT_EVENT_INFO info)
         {
             #region RPT
             int output = 0;
@@ -132,7 +132,7 @@ namespace TELNORO.Mobile.Inspection
             // original creator.
             if (id == null)
             {
-                info.REC_CREATOR_NAME = TELNORO.Mobile.Infrastructure.AppSetting.USER.NAME;
+                info.REC_CREATOR_NAME = TELNORO.Mobile.Inspection.AppSetting.USER.NAME;
                 info.REC_CREDATE = datetime;
             }
             #endregion

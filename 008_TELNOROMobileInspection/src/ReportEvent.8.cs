@@ -12,7 +12,7 @@ namespace TELNORO.Mobile.Inspection
 {
     public partial class ReportEvent : Utilities.Database
     {
-        public async Task<int> UpdateReportOnly(string id, Models.TELNORO_RPT_MAIN TELNORO_RPT_MAIN, Models.TELNORO_RPT_EVENTDETAIL TELNORO_RPT_EVENTDETAIL, Models.TELNORO_RPT_EVENT TELNORO_RPT_EVENT, Models.TELNORO_RPT_CARNC TELNORO_RPT_CARNC, Models.TELNORO_RPT_VSLACTION TELNORO_RPT_VSLACTION, Models.TELNORO_RPT_TRX TELNORO_RPT_TRX, DateTime datetime, Models.REPORT_SFI_DETAIL report)
+        public async Task<int> UpdateReportOnly(string id, Models.TELNORO_RPT_MAIN TELNORO_RPT_MAIN, Models.TELNORO_RPT_EVENTDETAIL TELNORO_RPT_EVENTDETAIL, Models.TELNORO_RPT_EVENT TELNORO_RPT_EVENT, Models.TELNORO_RPT_CARNC TELNORO_RPT_CARNC, Models.TELNORO_RPT_VSLACTION TELNORO_RPT_VSLACTION, Models.TELNORO_RPT_TRX TELNORO_RPT_TRX, DateTime datetime, Models.REPORT_NC_DETAIL report)
         {
             Models.REPORT_EVENT_INFO info = report.INFO;
             int i = 0;

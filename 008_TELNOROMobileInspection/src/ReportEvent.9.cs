@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-using Replicator.Interfaces;
-using Replicator.Models;
 
 using Platform.Environment;
 
 using TELNORO.Framework.Entity;
 using TELNORO.Common.Utilities;
 using TELNORO.Common.Utilities.Service;
-using TELNORO.Common.Utilities.Converter;
 using TELNORO.Common.Encryption;
 
 using TELNORO.Mobile.Inspection.Utilities;
@@ -32,7 +29,7 @@ namespace TELNORO.Mobile.Inspection
 		/// history, improvement actions and documents. A null id means a new report. Returns the
 		/// summed count of affected rows.
 		/// </summary>
-		public async Task<int> SaveAsync(TELNORO_RPT_MAIN TELNORO_RPT_MAIN, TELNORO_RPT_SUGGESTION TELNORO_RPT_SUGGESTION, TELNORO_RPT_SUGGESTION_REMARK TELNORO_RPT_SUGGESTION_REMARK, TELNORO_RPT_TRX TELNORO_RPT_TRX, REPORT_EVENT report, string id, DateTime datetime)
+		public async Task<int> SaveAsync(TELNORO_RPT_MAIN TELNORO_RPT_MAIN, TELNORO_RPT_SUGGESTION TELNORO_RPT_SUGGESTION, TELNORO_RPT_SUGGESTION_REMARK TELNORO_RPT_SUGGESTION_REMARK, TELNORO_RPT_TRX TELNORO_RPT_TRX, REPORT_SFI_DETAIL report, string id, DateTime datetime)
 		{
 			int result = 0;
 

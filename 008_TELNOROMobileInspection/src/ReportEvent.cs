@@ -1,14 +1,8 @@
-using TELNORO.Common.Utilities.EventArgs;
 using TELNORO.Common.Utilities.Extension;
 using TELNORO.Framework.Entity;
-using TELNORO.Framework.Entity.EventArgs;
 using TELNORO.Mobile.Infrastructure.Models;
 using TELNORO.Mobile.Inspection.Models;
-using TELNORO.Mobile.Inspection.Resources.Report.Claim;
-using TELNORO.Mobile.Inspection.Resources.Report.Defect;
-using TELNORO.Mobile.Inspection.Resources.Report.Finding;
 using TELNORO.Mobile.Inspection.Utilities;
-using TELNORO.Mobile.Utilities.Cache;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -71,15 +71,15 @@ namespace TELNORO.Mobile.Infrastructure.Credentials
             return db_info;
         }
 
-        public static TELNORO_CONFIG_SYSTEM GetConfigSystemKey(IDbConnection connection, string key, string parameter, string module, bool primary_nullable, Func<string, bool> primary_validator = null)
+        public static TELNORO_CONFIG_SYSTEM GetConfigSystemKey(IDbConnection connection, string key, string parameter, string module, bool customize_if_null, Func<string, bool> primary_validator = null)
         {
             // Only the first matching row is used if several exist.
             var config = (from x in connection.ExecuteQuery<TELNORO_CONFIG_SYSTEM>(@"SELECT * FROM TELNORO_CONFIG_SYSTEM WHERE REC_DELETED = 0 AND SEQ_KEY = @P0 AND PARAMETER_CODE = @P1 AND MODULE_CODE = @P2", key, parameter, module) select x).FirstOrDefault();
             if (config == null) throw Common.Utilities.Exception.ConfigurationException.MissingKey($"TELNORO_CONFIG_SYSTEM[SEQKEY:{key ?? "null"};PARAMETER_CODE:{parameter ?? "null"};MODULE_CODE:{module ?? "null"}]");
-            // Null, empty and whitespace count as missing when primary_nullable is false.
-            if (!primary_nullable && config.PRIMARY_VALUE.IsNullOrWhiteSpace()) throw Common.Utilities.Exception.ConfigurationException.KeyValueNull($"TELNORO_CONFIG_SYSTEM[SEQKEY:{key ?? "null"};PARAMETER_CODE:{parameter ?? "null"};MODULE_CODE:{module ?? "null"}].PRIMARY_VALUE");
+            // Null, empty and whitespace count as missing when customize_if_null is false.
+            if (!customize_if_null && config.PRIMARY_VALUE.IsNullOrWhiteSpace()) throw Common.Utilities.Exception.ConfigurationException.KeyValueNull($"TELNORO_CONFIG_SYSTEM[SEQKEY:{key ?? "null"};PARAMETER_CODE:{parameter ?? "null"};MODULE_CODE:{module ?? "null"}].PRIMARY_VALUE");
             // The validator receives the raw PRIMARY_VALUE, which may be null when
-            // primary_nullable is true.
+            // customize_if_null is true.
             if (primary_validator != null && !primary_validator.Invoke(config.PRIMARY_VALUE)) Common.Utilities.Exception.ConfigurationException.KeyValueInvalid($"TELNORO_CONFIG_SYSTEM[SEQKEY:{key ?? "null"};PARAMETER_CODE:{parameter ?? "null"};MODULE_CODE:{module ?? "null"}].PRIMARY_VALUE ({config.PRIMARY_VALUE})").Throw();
             return config;
         }

@@ -21,5 +21,9 @@ namespace TELNORO.Mobile.Inspection.Models
         /// Stored as a decimal, not a bool.
         /// </summary>
         public decimal IS_TRANSFER { get; set; }
+        public TELNORO_RPT_MAIN TELNORO_RPT_MAIN { get; set; }
+        public TELNORO_RPT_EVENTDETAIL TELNORO_RPT_EVENTDETAIL { get; set; }
+        public TELNORO_RPT_EVENT TELNORO_RPT_EVENT { get; set; }
+        public TELNORO_RPT_TRX TELNORO_RPT_TRX { get; set; }
     }
 }

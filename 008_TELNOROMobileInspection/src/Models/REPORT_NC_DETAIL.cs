@@ -43,6 +43,7 @@ namespace TELNORO.Mobile.Inspection.Models
         public String RESPONSIBLE { get; set; }
         public String INPUT_RESPONSIBLE { get; set; }
         public DocumentManager DOCUMENT_MANAGER { get; set; } = new DocumentManager();
+        public REPORT_EVENT_INFO INFO { get; set; }
 
 
 

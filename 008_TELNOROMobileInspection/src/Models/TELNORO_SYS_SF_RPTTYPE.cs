@@ -24,5 +24,12 @@ namespace TELNORO.Mobile.Inspection.Models
     public string   REC_REVDBID   { get; set; }
     public DateTime? REC_REVDATE   { get; set; }
     public DateTime? REC_REPLDATE  { get; set; }
+
+    // The change record that ReportEvent hands on for an action row: not columns of the table.
+    [Ignore] public bool     IsNew          { get; set; }
+    [Ignore] public string   REC_ACTION     { get; set; }
+    [Ignore] public string   PTYPE_REC      { get; set; }
+    [Ignore] public string   RPTTYPE_CODE   { get; set; }
+    [Ignore] public string   PTYPE_REC_SPEC { get; set; }
   }
 }

@@ -1,4 +1,3 @@
-using TELNORO.Mobile.Infrastructure.Classification;
 using Replicator.Distributor;
 using System;
 using R = Replicator;

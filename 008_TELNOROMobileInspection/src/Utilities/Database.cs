@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Replicator.Resource.DbClient;
-using static TELNORO.Mobile.Infrastructure.Utils.DatabaseHelper;
 
 namespace TELNORO.Mobile.Inspection.Utilities
 {
@@ -111,6 +110,16 @@ namespace TELNORO.Mobile.Inspection.Utilities
             {
                 return TELNOROExecute(script);
             });
+        }
+
+        public static string Serialize(object value)
+        {
+            return Newtonsoft.Json.JsonConvert.SerializeObject(value);
+        }
+
+        public static int TELNOROInsert<TSource>(TSource entity)
+        {
+            return TELNOROExecute(ScriptPrepare(entity).ToInsertCommand());
         }
 
         public static int TELNOROUpdate(DateTime? datetime, string table, string set_value, string where, params object[] args)
