@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using TELNORO.Common.Encryption;
 using TELNORO.Common.Encryption.V2;
+using TELNORO.Mobile.Inspection;
 using Xunit;
 
 namespace InspectionAndroid.Tests
@@ -30,13 +31,13 @@ namespace InspectionAndroid.Tests
             FileEncrypt encrypt = new FileEncrypt(1000000, plain, encrypted);
             encrypt.MetadataType = MetadataType.Json;
             encrypt.Metadata = new Dictionary<string, object> { { "Extension", ".db" } };
-            await encrypt.TELNOROExecuteAsync(TestProduct.Code);
+            await encrypt.TELNOROExecuteAsync(AppSetting.PRODUCT_CODE);
 
             FileDecrypt decrypt = new FileDecrypt(1000000, encrypted, output);
             Assert.True(decrypt.IsFileReadable());
             Assert.Equal(MetadataType.Json, decrypt.MetadataType);
             Assert.Equal("{\"Extension\":\".db\"}", decrypt.ReadMetadataAsString());
-            await decrypt.TELNOROExecuteAsync(TestProduct.Code);
+            await decrypt.TELNOROExecuteAsync(AppSetting.PRODUCT_CODE);
             Assert.Equal(content, File.ReadAllBytes(output));
 
             FileDecrypt wrong = new FileDecrypt(1000000, encrypted, output + ".2");
