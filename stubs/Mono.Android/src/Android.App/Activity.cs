@@ -30,6 +30,7 @@ namespace Android.App
 	public class Application : ContextWrapper
 	{
 		internal static Application Instance { get; } = new Application();
+		static Application() => DeviceHost.MapAppFolders();
 		public Application() { }
 		protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 		public static Context Context => Instance;

@@ -53,6 +53,7 @@ namespace Android.App
 
 		DeviceHost()
 		{
+			MapAppFolders();
 			_services = new Dictionary<string, Java.Lang.Object>
 			{
 				[Context.ClipboardService] = new ClipboardManager(),
@@ -69,7 +70,19 @@ namespace Android.App
 
 		/// <summary>The app's data folder: ANDROID_FILES_DIR, else &lt;system temp&gt;/android-device/&lt;package&gt;.</summary>
 		public static string FilesRoot => System.Environment.GetEnvironmentVariable("ANDROID_FILES_DIR") is string dir && dir != ""
-			? Path.GetFullPath(dir) : Path.Combine(Path.GetTempPath(), "android-device", PackageName);
+			? Path.GetFullPath(dir) : Path.Combine(_systemTemp, "android-device", PackageName);
+
+		static readonly string _systemTemp = Path.GetTempPath();
+
+		/// <summary>
+		/// As on a device, the .NET folders of the app are its private folders: the personal and
+		/// documents folder (HOME) is "files", the temp path (TMPDIR) is "cache".
+		/// </summary>
+		internal static void MapAppFolders()
+		{
+			System.Environment.SetEnvironmentVariable("HOME", Folder("files"));
+			System.Environment.SetEnvironmentVariable("TMPDIR", Folder("cache"));
+		}
 
 		/// <summary>The package attribute of the app's manifest (see the top of this file); "app" when there is none.</summary>
 		public static string PackageName => (string)_manifest.Value?.Attribute("package") ?? "app";
