@@ -31,7 +31,7 @@ namespace Platform.Environment.Android
 					case Xamarin.Essentials.DeviceIdiom.TV:
 						return Idiom.TV;
 					default:
-						return Idiom.Unknown;
+						return Idiom.Unspecified;
 				}
 			}
 		}

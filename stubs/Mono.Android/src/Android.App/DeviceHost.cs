@@ -76,11 +76,12 @@ namespace Android.App
 
 		/// <summary>
 		/// As on a device, the .NET folders of the app are its private folders: the personal and
-		/// documents folder (HOME) is "files", the temp path (TMPDIR) is "cache".
+		/// documents folders (HOME, XDG_DOCUMENTS_DIR) are "files", the temp path (TMPDIR) is "cache".
 		/// </summary>
 		internal static void MapAppFolders()
 		{
 			System.Environment.SetEnvironmentVariable("HOME", Folder("files"));
+			System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Folder("files"));
 			System.Environment.SetEnvironmentVariable("TMPDIR", Folder("cache"));
 		}
 
