@@ -74,7 +74,11 @@ namespace Android.Framework.Core.Extension
             return new Point(array[0], array[1]);
         }
 
-        public static void SetOrientationVertical(this LinearLayout view) => view.Orientation = Orientation.Vertical;
+        public static LinearLayout SetOrientationVertical(this LinearLayout view)
+        {
+            view.Orientation = Orientation.Vertical;
+            return view;
+        }
 
         public static void SetOrientationHorizontal(this LinearLayout view) => view.Orientation = Orientation.Horizontal;
 

@@ -46,9 +46,11 @@ namespace Android.Framework.Core.Extension
         /// Width and height are converted by ToDp before use; pass MatchParent or WrapContent only
         /// to the methods that take them as constants, never here.
         /// </summary>
-        public static void SetDpLayoutParams(this View view, int width, int height)
+        public static TView SetDpLayoutParams<TView>(this TView view, int width, int height)
+             where TView : View
         {
             view.LayoutParameters = new ViewGroup.MarginLayoutParams(AndroidUtilities.ToDp(width), AndroidUtilities.ToDp(height));
+            return view;
         }
 
         /// <summary>
@@ -67,9 +69,11 @@ namespace Android.Framework.Core.Extension
             return CreateLayoutParams<TLayoutParameter>(view, AndroidUtilities.ToDp(width), AndroidUtilities.ToDp(height));
         }
 
-        public static void SetMatchParent(this View view)
+        public static TView SetMatchParent<TView>(this TView view)
+             where TView : View
         {
             view.LayoutParameters = new ViewGroup.MarginLayoutParams(MatchParent, MatchParent);
+            return view;
         }
 
         public static TLayoutParameter SetMatchParent<TLayoutParameter>(this View view)
@@ -78,9 +82,11 @@ namespace Android.Framework.Core.Extension
             return CreateLayoutParams<TLayoutParameter>(view, MatchParent, MatchParent);
         }
 
-        public static void SetWrapContent(this View view)
+        public static TView SetWrapContent<TView>(this TView view)
+             where TView : View
         {
             view.LayoutParameters = new ViewGroup.MarginLayoutParams(WrapContent, WrapContent);
+            return view;
         }
 
         public static TLayoutParameter SetWrapContent<TLayoutParameter>(this View view)
@@ -89,9 +95,11 @@ namespace Android.Framework.Core.Extension
             return CreateLayoutParams<TLayoutParameter>(view, WrapContent, WrapContent);
         }
 
-        public static void SetWidthMatchParentHeightWrapContent(this View view)
+        public static TView SetWidthMatchParentHeightWrapContent<TView>(this TView view)
+             where TView : View
         {
             view.LayoutParameters = new ViewGroup.MarginLayoutParams(MatchParent, WrapContent);
+            return view;
         }
 
         public static TLayoutParameter SetWidthMatchParentHeightWrapContent<TLayoutParameter>(this View view)
@@ -100,9 +108,11 @@ namespace Android.Framework.Core.Extension
             return CreateLayoutParams<TLayoutParameter>(view, MatchParent, WrapContent);
         }
 
-        public static void SetWidthWrapContentHeightMatchParent(this View view)
+        public static TView SetWidthWrapContentHeightMatchParent<TView>(this TView view)
+             where TView : View
         {
             view.LayoutParameters = new ViewGroup.MarginLayoutParams(WrapContent, MatchParent);
+            return view;
         }
 
         public static TLayoutParameter SetWidthWrapContentHeightMatchParent<TLayoutParameter>(this View view)
@@ -123,12 +133,14 @@ namespace Android.Framework.Core.Extension
         /// Only the height goes through ToDp, since the MatchParent flag would be changed by a
         /// conversion.
         /// </summary>
-        public static void SetDpWidthMatchParent(this View view, int height)
+        public static TView SetDpWidthMatchParent<TView>(this TView view, int height)
+             where TView : View
         {
             view.LayoutParameters = new ViewGroup.MarginLayoutParams(MatchParent, AndroidUtilities.ToDp(height));
+            return view;
         }
 
-        public static TLayoutParameter SetWidthMatchParent<TLayoutParameter>(this View view, int height)
+        public static TLayoutParameter SetWidthMatchParent<TLayoutParameter>(this View view, int height = 0)
              where TLayoutParameter : ViewGroup.LayoutParams
         {
             return CreateLayoutParams<TLayoutParameter>(view, MatchParent, height);
@@ -140,9 +152,15 @@ namespace Android.Framework.Core.Extension
             return CreateLayoutParams<TLayoutParameter>(view, MatchParent, AndroidUtilities.ToDp(height));
         }
 
-        public static void SetWidthWrapContent(this View view, int height)
+        /// <summary>
+        /// Without a height the height is 0, which a ConstraintLayout reads as "match
+        /// constraints".
+        /// </summary>
+        public static TView SetWidthWrapContent<TView>(this TView view, int height = 0)
+             where TView : View
         {
             view.LayoutParameters = new ViewGroup.MarginLayoutParams(WrapContent, height);
+            return view;
         }
 
         public static void SetDpWidthWrapContent(this View view, int height)
@@ -150,7 +168,7 @@ namespace Android.Framework.Core.Extension
             view.LayoutParameters = new ViewGroup.MarginLayoutParams(WrapContent, AndroidUtilities.ToDp(height));
         }
 
-        public static TLayoutParameter SetWidthWrapContent<TLayoutParameter>(this View view, int height)
+        public static TLayoutParameter SetWidthWrapContent<TLayoutParameter>(this View view, int height = 0)
              where TLayoutParameter : ViewGroup.LayoutParams
         {
             return CreateLayoutParams<TLayoutParameter>(view, WrapContent, height);
@@ -184,9 +202,14 @@ namespace Android.Framework.Core.Extension
             return CreateLayoutParams<TLayoutParameter>(view, AndroidUtilities.ToDp(width), MatchParent);
         }
 
-        public static void SetHeightWrapContent(this View view, int width)
+        /// <summary>
+        /// Without a width the width is 0, which a ConstraintLayout reads as "match constraints".
+        /// </summary>
+        public static TView SetHeightWrapContent<TView>(this TView view, int width = 0)
+             where TView : View
         {
             view.LayoutParameters = new ViewGroup.MarginLayoutParams(width, WrapContent);
+            return view;
         }
 
         public static void SetDpHeightWrapContent(this View view, int width)
@@ -194,7 +217,7 @@ namespace Android.Framework.Core.Extension
             view.LayoutParameters = new ViewGroup.MarginLayoutParams(AndroidUtilities.ToDp(width), WrapContent);
         }
 
-        public static TLayoutParameter SetHeightWrapContent<TLayoutParameter>(this View view, int width)
+        public static TLayoutParameter SetHeightWrapContent<TLayoutParameter>(this View view, int width = 0)
              where TLayoutParameter : ViewGroup.LayoutParams
         {
             return CreateLayoutParams<TLayoutParameter>(view, width, WrapContent);
@@ -331,6 +354,25 @@ namespace Android.Framework.Core.Extension
         }
 
         /// <summary>
+        /// The view forms start a chain on the view itself, as in
+        /// view.SetWrapContent().TopToTop(parent). Params of another kind are first rebuilt as
+        /// ConstraintLayout params (see LayoutTransform); those params are returned, so the chain
+        /// goes on with the forms above.
+        /// </summary>
+        public static ConstraintLayoutWidget.LayoutParams LeftToLeft(this View layout_view, View view) => ConstraintLayoutParams(layout_view).LeftToLeft(view);
+
+        public static ConstraintLayoutWidget.LayoutParams RightToRight(this View layout_view, View view) => ConstraintLayoutParams(layout_view).RightToRight(view);
+
+        public static ConstraintLayoutWidget.LayoutParams TopToTop(this View layout_view, View view) => ConstraintLayoutParams(layout_view).TopToTop(view);
+
+        public static ConstraintLayoutWidget.LayoutParams TopToBottom(this View layout_view, View view) => ConstraintLayoutParams(layout_view).TopToBottom(view);
+
+        public static ConstraintLayoutWidget.LayoutParams BottomToBottom(this View layout_view, View view) => ConstraintLayoutParams(layout_view).BottomToBottom(view);
+
+        private static ConstraintLayoutWidget.LayoutParams ConstraintLayoutParams(View view) =>
+            view.LayoutParameters as ConstraintLayoutWidget.LayoutParams ?? view.LayoutTransform<ConstraintLayoutWidget.LayoutParams>();
+
+        /// <summary>
         /// The existing params must be MarginLayoutParams or a subclass, or the cast throws
         /// InvalidCastException; every margin helper below shares this rule.
         /// </summary>
@@ -378,10 +420,12 @@ namespace Android.Framework.Core.Extension
             obj.LeftMargin = obj.RightMargin = x;
         }
 
-        public static void SetDpMarginX(this View view, int x)
+        public static TView SetDpMarginX<TView>(this TView view, int x)
+             where TView : View
         {
             var obj = (ViewGroup.MarginLayoutParams)view.LayoutParameters;
             obj.LeftMargin = obj.RightMargin = AndroidUtilities.ToDp(x);
+            return view;
         }
 
         public static void SetMarginX(this View view, int left, int right)
@@ -429,9 +473,16 @@ namespace Android.Framework.Core.Extension
             ((ViewGroup.MarginLayoutParams)view.LayoutParameters).LeftMargin = left;
         }
 
-        public static void SetDpMarginLeft(this View view, int left)
+        /// <summary>
+        /// The plain form, for passing as an Action&lt;View, int&gt;.
+        /// </summary>
+        public static void SetDpMarginLeft(View view, int left) => SetDpMarginLeft<View>(view, left);
+
+        public static TView SetDpMarginLeft<TView>(this TView view, int left)
+             where TView : View
         {
             ((ViewGroup.MarginLayoutParams)view.LayoutParameters).LeftMargin = AndroidUtilities.ToDp(left);
+            return view;
         }
 
         public static void SetMarginTop(this View view, int top)
@@ -439,9 +490,16 @@ namespace Android.Framework.Core.Extension
             ((ViewGroup.MarginLayoutParams)view.LayoutParameters).TopMargin = top;
         }
 
-        public static void SetDpMarginTop(this View view, int top)
+        /// <summary>
+        /// The plain form, for passing as an Action&lt;View, int&gt;.
+        /// </summary>
+        public static void SetDpMarginTop(View view, int top) => SetDpMarginTop<View>(view, top);
+
+        public static TView SetDpMarginTop<TView>(this TView view, int top)
+             where TView : View
         {
             ((ViewGroup.MarginLayoutParams)view.LayoutParameters).TopMargin = AndroidUtilities.ToDp(top);
+            return view;
         }
 
         public static void SetMarginRight(this View view, int right)
@@ -497,7 +555,7 @@ namespace Android.Framework.Core.Extension
         /// Only works when the params are LinearLayout.LayoutParams, for example from
         /// SetLayoutParams&lt;LinearLayout.LayoutParams&gt;.
         /// </summary>
-        public static void SetLinearWeight(this View view, float weight)
+        public static void SetLinearWeight(this View view, float weight = 1f)
         {
             ((LinearLayout.LayoutParams)view.LayoutParameters).Weight = weight;
         }

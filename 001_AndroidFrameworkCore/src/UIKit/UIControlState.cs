@@ -38,5 +38,17 @@ namespace Android.Framework.Core.UIKit {
 		/// </summary>
 		ListAnimator = 16843848,
 		NotNeeded = 16842774,
+		/// <summary>
+		/// The control's plain state, as the style code names it: enabled. The UIControlState*
+		/// names are the same states under the names the theme buttons use (Highlighted is
+		/// Pressed).
+		/// </summary>
+		Normal = Enabled,
+		UIControlStateNormal = Enabled,
+		UIControlStateHighlighted = Pressed,
+		UIControlStateSelected = Selected,
+		UIControlStateUnselected = Unselected,
+		UIControlStateFocused = Focused,
+		UIControlStateDisabled = Disabled,
 	}
 }

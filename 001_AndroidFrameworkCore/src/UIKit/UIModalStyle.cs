@@ -4,6 +4,6 @@ namespace Android.Framework.Core.UIKit {
 	/// numbers.
 	/// </summary>
 	public enum UIModalStyle {
-		FullScreen, Auto, Small, Medium, Large, SmallAuto, MediumAuto, LargeAuto
+		FullScreen, Auto, Small, Medium, Large, SmallAuto, MediumAuto, LargeAuto, ModalCenteredOverlay, ModalFullscreenKeyboardOverlay
 	}
 }
