@@ -198,14 +198,20 @@ namespace Android.App
 			}
 		}
 
-		/// <summary>Work queued on or running in the thread pool (other than the calling thread).</summary>
+		/// <summary>
+		/// Work queued on or running in the thread pool (other than the calling thread), beyond the
+		/// fewest pool threads ever seen busy: a host such as a test runner keeps some blocked for good.
+		/// </summary>
 		static bool BackgroundBusy()
 		{
 			ThreadPool.GetMaxThreads(out int max, out _);
 			ThreadPool.GetAvailableThreads(out int available, out _);
 			int busy = max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
-			return busy > 0 || ThreadPool.PendingWorkItemCount > 0;
+			_idleBusy = Math.Min(_idleBusy, busy);
+			return busy > _idleBusy || ThreadPool.PendingWorkItemCount > 0;
 		}
+
+		static int _idleBusy = int.MaxValue;
 
 		/// <summary>Runs a command on the UI thread, then the queue until idle; the events list starts afresh.</summary>
 		void Command(Action action)
