@@ -106,7 +106,7 @@ namespace TELNORO.Style.Android
             // Property lookups use the first element's type, so every element must expose the
             // three named properties on that type. An empty list leaves SourceType null, which
             // does no harm because no instance is created.
-            SourceType = List?.ElementAtOrDefault(0)?.GetType();
+            SourceType = List?.Cast<object>().ElementAtOrDefault(0)?.GetType();
             ItemSelectedPosition = position;
             ItemDisabledPosition = disabled_position;
             IsMultiSelection = Selection == UISelection.Multiple || Selection == UISelection.MultipleWithParent;
@@ -543,7 +543,7 @@ namespace TELNORO.Style.Android
                 // Stable ids come from Instance.Id, so rows keep their identity across inserts and
                 // removals.
                 _ItemAdapter.HasStableIds = true;
-                _ItemRV.SetMatchParent().SetLinearWeight();
+                _ItemRV.SetMatchParent<LinearLayout.LayoutParams>().SetLinearWeight(1);
                 _ItemRV.SetLayoutManager(new LinearLayoutManager(Activity));
                 _ItemRV.SetItemAnimator(new DefaultItemAnimator());
                 _ItemRV.SetAdapter(_ItemAdapter);

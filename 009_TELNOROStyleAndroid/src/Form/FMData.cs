@@ -26,7 +26,7 @@ namespace TELNORO.Style.Android.Form
         public int FixedId { get; } = Guid.NewGuid().GetHashCode();
 
         public abstract FormStyle FormStyle { get; }
-        public virtual bool IsValidated { get => true; }
+        public virtual bool IsValidated { get => true; protected set { } }
 
         public virtual bool Enabled
         {
@@ -64,7 +64,7 @@ namespace TELNORO.Style.Android.Form
         public event FormValueChangedEventHandler ValueChanged;
         protected void InvokeValueChanged(FormValueContext context) => ValueChanged?.Invoke(context);
         protected virtual void InvokeValueChanged(FMData data, FormAction action, string name, object value) => InvokeValueChanged(new FormValueContext(data, action, name, value));
-        protected virtual void InvokeValueChanged(FormAction action, string name, object value) => InvokeValueChanged(new FormValueContext(this, action, name, value));
+        protected virtual void InvokeValueChanged(FormAction context, string name, object value) => InvokeValueChanged(new FormValueContext(this, context, name, value));
 
 
         public event FormActionInvokedEventHandler ActionInvoked;

@@ -63,7 +63,7 @@ namespace TELNORO.Style.Android.Form
         /// Index of the first non-Prompt field that failed, or whatever IndexOf returns when there
         /// is none.
         /// </summary>
-        public virtual int TopIndexOfValidateFailedItem => this.IndexOf(x => x.FormStyle != FormStyle.Prompt && !x.IsValidated);
+        public virtual int TopIndexOfValidateFailedItem => this.ToList().FindIndex(x => x.FormStyle != FormStyle.Prompt && !x.IsValidated);
 
 
         public FormCollection() => _FormCollection = this;

@@ -30,7 +30,8 @@ namespace TELNORO.Style.Android.Form
         /// </summary>
         Layout,
         Grouping,
-        Functional
+        Functional,
+        Prompt
     }
 
     #endregion

@@ -15,8 +15,7 @@ using static Android.Framework.Core.Extension.AndroidLayout;
 using AndroidX.CardView.Widget;
 using TELNORO.Style.Android.UIKit;
 using AndroidX.ConstraintLayout.Widget;
-using Android.Framework.Core.UIKit.Extension;
-using TELNORO.Style.Android.Form.Style.FMEditText;
+using static TELNORO.Style.Android.Form.Style.FMEditText;
 using DefaultItemAnimator = AndroidX.RecyclerView.Widget.DefaultItemAnimator;
 
 namespace TELNORO.Style.Android.Form

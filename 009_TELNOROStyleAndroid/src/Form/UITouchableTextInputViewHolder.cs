@@ -5,8 +5,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.ConstraintLayout.Widget;
-using TELNORO.Style.Android.Form.Style.FMEditText;
-using TELNORO.Style.Android.Form.Style.FMTextInput;
+using static TELNORO.Style.Android.Form.Style.FMEditText;
 using TELNORO.Style.Android.UIKit;
 using Android.Framework.Core.Extension;
 using System;
@@ -82,7 +81,7 @@ namespace TELNORO.Style.Android.Form {
                     _TitleLabel.Visibility = ViewStates.Visible;
                 } else {
                     _MainView.RemoveAllViews();
-                    _InputContainer.LayoutParameters<ConstraintLayout.LayoutParams>().SetHeightWrapContent().LeftToLeft(ItemView).TopToTop(ItemView).RightToRight(ItemView);
+                    _InputContainer.SetHeightWrapContent<ConstraintLayout.LayoutParams>().LeftToLeft(ItemView).TopToTop(ItemView).RightToRight(ItemView);
                     _InputContainer.SetDpMarginTop(10);
                     _MainView.AddView(_InputContainer);
                 }
@@ -157,18 +156,18 @@ namespace TELNORO.Style.Android.Form {
             _InputLabel.Id = 104;
             _IconLabel.Id = 105;
 
-            _TitleLabel.LayoutParameters<ConstraintLayout.LayoutParams>().SetHeightWrapContent().LeftToLeft(ItemView).TopToTop(ItemView).RightToRight(ItemView);
+            _TitleLabel.SetHeightWrapContent<ConstraintLayout.LayoutParams>().LeftToLeft(ItemView).TopToTop(ItemView).RightToRight(ItemView);
 
-            _InputContainer.LayoutParameters<ConstraintLayout.LayoutParams>().SetHeightWrapContent().LeftToLeft(_TitleLabel).TopToBottom(_TitleLabel).RightToRight(_TitleLabel);
+            _InputContainer.SetHeightWrapContent<ConstraintLayout.LayoutParams>().LeftToLeft(_TitleLabel).TopToBottom(_TitleLabel).RightToRight(_TitleLabel);
             _InputContainer.SetMarginTop(TitleSpacing);
 
             // The label's bottom is tied to the icon, and the icon's top and bottom to the label.
             // This centers them on each other, while the label's 18dp vertical padding sets the
             // height of the box.
-            _InputLabel.LayoutParameters<ConstraintLayout.LayoutParams>().SetHeightWrapContent().TopToTop(_InputContainer).LeftToLeft(_InputContainer).RightToLeft(_IconLabel).BottomToBottom(_IconLabel);
+            _InputLabel.SetHeightWrapContent<ConstraintLayout.LayoutParams>().TopToTop(_InputContainer).LeftToLeft(_InputContainer).RightToLeft(_IconLabel).BottomToBottom(_IconLabel);
             _InputLabel.SetMarginRight(PaddingX);
 
-            _IconLabel.LayoutParameters<ConstraintLayout.LayoutParams>().SetWidthWrapContent().TopToTop(_InputLabel).RightToRight(_InputContainer).BottomToBottom(_InputLabel);
+            _IconLabel.SetWidthWrapContent<ConstraintLayout.LayoutParams>().TopToTop(_InputLabel).RightToRight(_InputContainer).BottomToBottom(_InputLabel);
 
         }
 
@@ -200,10 +199,10 @@ namespace TELNORO.Style.Android.Form {
         /// </summary>
         public void SetSubtitleText() {
             _MainView.RemoveAllViews();
-            _TitleLabel.LayoutParameters<ConstraintLayout.LayoutParams>().SetHeightWrapContent().LeftToLeft(ItemView).TopToTop(ItemView).RightToLeft(_SubtitleLabel);
+            _TitleLabel.SetHeightWrapContent<ConstraintLayout.LayoutParams>().LeftToLeft(ItemView).TopToTop(ItemView).RightToLeft(_SubtitleLabel);
             _TitleLabel.SetMarginRight(10);
-            _SubtitleLabel.LayoutParameters<ConstraintLayout.LayoutParams>().SetHeightWrapContent().TopToTop(ItemView).RightToRight(ItemView);
-            _InputContainer.LayoutParameters<ConstraintLayout.LayoutParams>().SetHeightWrapContent().LeftToLeft(ItemView).TopToBottom(_SubtitleLabel).RightToRight(_SubtitleLabel);
+            _SubtitleLabel.SetHeightWrapContent<ConstraintLayout.LayoutParams>().TopToTop(ItemView).RightToRight(ItemView);
+            _InputContainer.SetHeightWrapContent<ConstraintLayout.LayoutParams>().LeftToLeft(ItemView).TopToBottom(_SubtitleLabel).RightToRight(_SubtitleLabel);
             _InputContainer.SetMarginTop(TitleSpacing);
             _MainView.AddView(_TitleLabel, _SubtitleLabel, _InputContainer);
         }

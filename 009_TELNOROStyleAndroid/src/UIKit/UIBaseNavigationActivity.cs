@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Framework.Core.Extension;
 using Android.Framework.Core.UIKit;
-using Android.Framework.Core.Utility;
 using Android.Graphics;
 using Android.Runtime;
 using Android.Views;

@@ -17,14 +17,14 @@ namespace TELNORO.Style.Android.UIKit
                 SecondView = second_view;
                 FirstView = first_view;
 
-                AddView(SecondView, FirstView);
+                this.AddView(SecondView, FirstView);
             }
             else
             {
                 FirstView = first_view;
                 SecondView = second_view;
 
-                AddView(FirstView, SecondView);
+                this.AddView(FirstView, SecondView);
             }
         }
 

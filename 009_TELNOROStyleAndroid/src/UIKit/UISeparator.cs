@@ -58,5 +58,7 @@ namespace TELNORO.Style.Android.UIKit
         {
             return view.SetLayoutParams<ConstraintLayout.LayoutParams>(0, 2.ToDp());
         }
+
+        public ConstraintLayout.LayoutParams SetLayoutParams() => SetLayoutParams(this);
     }
 }

@@ -55,7 +55,7 @@ namespace TELNORO.Style.Android.UIKit
             _TitleLabel.SetPadding(Padding);
             _TitleLabel.SetTextColor(new UIColorState(UITheme.Color.Button.Title, UIControlState.Selected | UIControlState.Enabled)
                 .SetColor(Color.Black, UIControlState.Enabled)
-                .SetColor(UITheme.Color.Button.TitleDisabled, -UIControlState.Enabled)
+                .SetColor(UITheme.Color.Button.TitleDisabled, UIControlState.Disabled)
             );
             _TitleLabel.SetSingleLine(true);
             _TitleLabel.Ellipsize = TextUtils.TruncateAt.End;
@@ -63,7 +63,7 @@ namespace TELNORO.Style.Android.UIKit
             // changed later.
             _TitleLabel.Background = UIThemeDrawable.SolidRectangleRippleDrawable(new UIColorState(UITheme.Color.Button.Background, UIControlState.Selected | UIControlState.Enabled)
                 .SetColor(Color.Rgb(246 ,246 ,246), UIControlState.Enabled)
-                .SetColor(UITheme.Color.Button.BackgroundDisabled, -UIControlState.Enabled)
+                .SetColor(UITheme.Color.Button.BackgroundDisabled, UIControlState.Disabled)
             ,UITheme.Color.Button.Ripple.ToColorStateList(),out _TabBarDrawable);
             _TitleLabel.Gravity = GravityFlags.Center;
             _TitleLabel.TextSize = 12;
@@ -118,10 +118,10 @@ namespace TELNORO.Style.Android.UIKit
         {
             _TitleLabel.SetTextColor(new UIColorState(UITheme.Color.Button.Title, UIControlState.Selected | UIControlState.Enabled)
                 .SetColor(Color.Black, UIControlState.Enabled)
-                .SetColor(UITheme.Color.Button.TitleDisabled, -UIControlState.Enabled));
+                .SetColor(UITheme.Color.Button.TitleDisabled, UIControlState.Disabled));
             _TitleLabel.Background = UIThemeDrawable.SolidRectangleRippleDrawable(new UIColorState(UITheme.Color.Button.Background, UIControlState.Selected | UIControlState.Enabled)
                 .SetColor(Color.Rgb(246, 246, 246), UIControlState.Enabled)
-                .SetColor(UITheme.Color.Button.BackgroundDisabled, -UIControlState.Enabled)
+                .SetColor(UITheme.Color.Button.BackgroundDisabled, UIControlState.Disabled)
             , UITheme.Color.Button.Ripple.ToColorStateList(), out _TabBarDrawable);
 
             RenderCorners(lastitem);
@@ -132,14 +132,14 @@ namespace TELNORO.Style.Android.UIKit
         /// </summary>
         public void InComplete( int lastitem = 0)
         {
-            // The -UIControlState.Selected entry is listed before the disabled entry, so a
+            // The UIControlState.Unselected entry is listed before the disabled entry, so a
             // disabled, unselected tab takes the in-progress colour rather than the disabled one.
             _TitleLabel.SetTextColor(new UIColorState(UITheme.Color.Tabs.TextSelectedInProgress, UIControlState.Selected | UIControlState.Enabled)
-                .SetColor(UITheme.Color.Tabs.TextInProgress, -UIControlState.Selected)
-                .SetColor(UITheme.Color.Button.TitleDisabled, -UIControlState.Enabled));
+                .SetColor(UITheme.Color.Tabs.TextInProgress, UIControlState.Unselected)
+                .SetColor(UITheme.Color.Button.TitleDisabled, UIControlState.Disabled));
             _TitleLabel.Background = UIThemeDrawable.SolidRectangleRippleDrawable(new UIColorState(UITheme.Color.Button.Background, UIControlState.Selected | UIControlState.Enabled)
                 .SetColor(UITheme.Color.Tabs.BackgroundInProgress, UIControlState.Enabled)
-                .SetColor(UITheme.Color.Button.BackgroundDisabled, -UIControlState.Enabled)
+                .SetColor(UITheme.Color.Button.BackgroundDisabled, UIControlState.Disabled)
             , UITheme.Color.Button.Ripple.ToColorStateList(), out _TabBarDrawable);
 
             RenderCorners(lastitem);
@@ -150,11 +150,11 @@ namespace TELNORO.Style.Android.UIKit
         public void Completed( int lastitem = 0)
         {
             _TitleLabel.SetTextColor(new UIColorState(UITheme.Color.Tabs.TextSelectedCompleted, UIControlState.Selected | UIControlState.Enabled)
-                .SetColor(UITheme.Color.Tabs.TextCompleted, -UIControlState.Selected)
-                .SetColor(UITheme.Color.Button.TitleDisabled, -UIControlState.Enabled));
+                .SetColor(UITheme.Color.Tabs.TextCompleted, UIControlState.Unselected)
+                .SetColor(UITheme.Color.Button.TitleDisabled, UIControlState.Disabled));
             _TitleLabel.Background = UIThemeDrawable.SolidRectangleRippleDrawable(new UIColorState(UITheme.Color.Button.Background, UIControlState.Selected | UIControlState.Enabled)
                 .SetColor(UITheme.Color.Tabs.BackgroundCompleted, UIControlState.Enabled)
-                .SetColor(UITheme.Color.Button.BackgroundDisabled, -UIControlState.Enabled)
+                .SetColor(UITheme.Color.Button.BackgroundDisabled, UIControlState.Disabled)
             , UITheme.Color.Button.Ripple.ToColorStateList(), out _TabBarDrawable);
 
             RenderCorners(lastitem);

@@ -140,7 +140,8 @@ namespace TELNORO.Style.Android.UIKit
             UITextLabel icon_label = new UITextLabel(context);
 
             label.SetWidthMatchParentHeightWrapContent<LinearLayout.LayoutParams>()
-                .SetLinearWeight(1).SetDpPadding(14, 16);
+                .SetLinearWeight(1);
+            label.SetDpPadding(14, 16);
             UIThemeFont.FontDefault(label, 14);
             label.SetSingleLine(true);
             // Both labels are transparent so the container's rounded, stroked background with its

@@ -72,16 +72,16 @@ namespace TELNORO.Style.Android.UIKit
             _CheckLabel.SetPadding(4.ToDp());
             _CheckLabel.SetTextColor(new UIColorState(UITheme.Color.Button.Background, UIControlState.Selected | UIControlState.Enabled)
                 .SetColor(Color.Black, UIControlState.Enabled)
-                .SetColor(UITheme.Color.Button.TitleDisabled, -UIControlState.Enabled));
+                .SetColor(UITheme.Color.Button.TitleDisabled, UIControlState.Disabled));
 
             _TitleLabel.SetWidthMatchParentHeightWrapContent();
             _TitleLabel.SetTextColor(new UIColorState(UITheme.Color.Button.Background, UIControlState.Selected | UIControlState.Enabled)
                                              .SetColor(Color.Black, UIControlState.Enabled)
-                                              .SetColor(UITheme.Color.Button.TitleDisabled, -UIControlState.Enabled));
+                                              .SetColor(UITheme.Color.Button.TitleDisabled, UIControlState.Disabled));
 
             _MainView.Background = UIThemeDrawable.SolidLineRippleDrawable(new UIColorState(UITheme.Color.Button.Background, UIControlState.Selected | UIControlState.Enabled)
                                                                                           .SetColor(Color.Rgb(246, 246, 246), UIControlState.Enabled)
-                                                                                          .SetColor(UITheme.Color.Button.TitleDisabled, -UIControlState.Enabled)
+                                                                                          .SetColor(UITheme.Color.Button.TitleDisabled, UIControlState.Disabled)
                                                , UITheme.Color.Button.Ripple.ToColorStateList(), 2, out _TabBarDrawable);
 
 

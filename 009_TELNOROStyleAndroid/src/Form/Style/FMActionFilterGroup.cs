@@ -248,6 +248,8 @@ namespace TELNORO.Style.Android.Form.Style
 
             #region Constructor
 
+            public UIActionGroupViewHolder(RecyclerView view) : base(view.Context) => _InputRV.SetRecycledViewPool(view.GetRecycledViewPool());
+
             #endregion
 
             #region InitLayout
@@ -348,9 +350,9 @@ namespace TELNORO.Style.Android.Form.Style
 
                 // The spinner gets a minimum width of 350 and a maximum height of 100 under
                 // match-constraint sizing.
-                _filterViewSpinner.SetWidthWrapContent(0).MatchConstraintMinWidth = 350;
+                _filterViewSpinner.SetWidthWrapContent<ConstraintLayout.LayoutParams>(0).MatchConstraintMinWidth = 350;
 
-                _filterViewSpinner.SetHeightWrapContent(0).MatchConstraintMaxHeight = 100;
+                _filterViewSpinner.SetHeightWrapContent<ConstraintLayout.LayoutParams>(0).MatchConstraintMaxHeight = 100;
 
                 _AddBtn.SetWrapContent()
                     .TopToTop(_filterViewSpinner).RightToRight(_ContentContainer);

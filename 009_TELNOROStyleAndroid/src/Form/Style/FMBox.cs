@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
-using TELNORO.Common.Extension;
 using System.Collections.Specialized;
 using Android.Content;
 using Android.Content.Res;

@@ -11,7 +11,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using TELNORO.Style.Android.Form.Layout;
 using TELNORO.Style.Android.UIKit;
 using View = Android.Views.View;
 

@@ -153,7 +153,7 @@ namespace TELNORO.Style.Android.Form.Style
         public void SetValue(int? position)
         {
             // A position outside List, or a null List, yields no item and clears the selection.
-            var item = position.HasValue ? List?.ElementAtOrDefault(position.Value) : null;
+            var item = position.HasValue ? List?.Cast<object>().ElementAtOrDefault(position.Value) : null;
             if (item != null)
             {
                 this._Position = position;
@@ -171,7 +171,7 @@ namespace TELNORO.Style.Android.Form.Style
 
         private void SetValue(string value)
         {
-            var item = List?.FirstOrDefault(x => value == x.GetType().GetProperty(ItemIdPropertyName).GetValue(x)?.ToString());
+            var item = List?.Cast<object>().FirstOrDefault(x => value == x.GetType().GetProperty(ItemIdPropertyName).GetValue(x)?.ToString());
             if (item != null)
             {
                 _Position = List.IndexOf(item);

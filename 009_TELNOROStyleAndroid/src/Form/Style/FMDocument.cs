@@ -9,8 +9,6 @@ using Android.Util;
 using Android.Graphics;
 using Android.Media;
 using Android.Bluetooth;
-using TELNORO.Common.Connection;
-using TELNORO.Common.UIKit;
 using TELNORO.Style.Android.UIKit;
 using Android.Views;
 using Java.Lang;

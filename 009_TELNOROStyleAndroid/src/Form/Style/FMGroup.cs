@@ -18,8 +18,6 @@ using Android.Framework.Core;
 using Android.Framework.Core.Extension;
 using Android.Framework.Core.UIKit;
 
-using TELNORO.Style.Android.Extension;
-using TELNORO.Style.Android.Form.Style.Internal;
 using TELNORO.Style.Android.UIKit;
 
 namespace TELNORO.Style.Android.Form.Style

@@ -26,6 +26,8 @@ namespace AndroidX.ConstraintLayout.Widget
 			public int StartToEnd { get; set; } = -1;
 			public int EndToStart { get; set; } = -1;
 			public int EndToEnd { get; set; } = -1;
+			public int MatchConstraintMinWidth { get; set; }
+			public int MatchConstraintMaxHeight { get; set; }
 		}
 	}
 }
