@@ -11,7 +11,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Framework.Core.Extension;
 using Android.Framework.Core.UIKit;
-using TELNORO.Style.Android.UITheme;
+using static TELNORO.Style.Android.UITheme;
 using TELNORO.Style.Android.UIKit;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.ConstraintLayout.Widget;

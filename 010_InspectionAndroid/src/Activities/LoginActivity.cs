@@ -12,13 +12,10 @@ using Android.Framework.Core.UIKit;
 using TELNORO.Style.Android.UIKit;
 using System;
 using TELNORO.Mobile.Inspection;
-using InspectionAndroid.Utilities;
 using Plugin.DeviceInfo;
-using Platform = TELNORO.Common.Utilities.Platform;
 using TELNORO.Style.Android;
 using InspectionAndroid.Controllers;
 using InspectionAndroid.Interfaces;
-using InspectionAndroid.Style;
 
 namespace InspectionAndroid.Activities
 {

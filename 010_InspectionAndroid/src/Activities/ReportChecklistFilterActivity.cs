@@ -10,7 +10,6 @@ using Android.Framework.Core.UIKit;
 using TELNORO.Style.Android.UIKit;
 using InspectionAndroid.Controllers;
 using InspectionAndroid.CustomLayout.CustomRecyclerViewHolder;
-using ReportChecklist = TELNORO.Mobile.Inspection.Presenter.ReportChecklist;
 
 namespace InspectionAndroid.Activities
 {

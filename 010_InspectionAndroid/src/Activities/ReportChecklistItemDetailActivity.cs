@@ -19,18 +19,10 @@ using GifImageView = Refractored.Controls.GifImageView;
 using InspectionAndroid.Controllers;
 using InspectionAndroid.CustomLayout;
 using InspectionAndroid.CustomLayout.ThemeInputCollection;
-using InspectionAndroid.CustomLayout.RecyclerViewAdapter;
 using InspectionAndroid.Interfaces;
 
-using ReportChecklist = TELNORO.Mobile.Inspection.Presenter.ReportChecklist;
-using ReportChecklistItemDetail = TELNORO.Mobile.Inspection.Presenter.ReportChecklistItemDetail;
-using DateFormat = TELNORO.Mobile.Inspection.Presenter.ReportChecklistItemDetail.DateFormat;
-using ReportChecklistFilter = TELNORO.Mobile.Inspection.Presenter.ReportChecklistFilter;
 using AndroidX.RecyclerView.Widget;
-using InspectionAndroid.Models.Extension;
-using InspectionAndroid.Services.TinyIoC.Extension;
-using TELNORO.Mobile.Infrastructure.Utilities;
-using TELNORO.Mobile.Infrastructure.Services;
+using static TELNORO.Mobile.Infrastructure.Utilities;
 
 namespace InspectionAndroid.Activities
 {

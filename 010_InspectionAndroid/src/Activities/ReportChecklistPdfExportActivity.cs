@@ -9,7 +9,6 @@ using TELNORO.Style.Android;
 using TELNORO.Style.Android.UIKit;
 using InspectionAndroid.Controllers;
 using InspectionAndroid.CustomLayout.CustomRecyclerViewHolder;
-using InspectionAndroid.Utilities;
 using Plugin.DeviceInfo;
 
 namespace InspectionAndroid.Activities

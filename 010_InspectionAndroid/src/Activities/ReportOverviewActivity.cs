@@ -16,20 +16,12 @@ using Android.Framework.Core.Extension;
 using Android.Framework.Core.UIKit;
 using TELNORO.Common.Utilities.Extension;
 using TELNORO.Mobile.Inspection;
-using TELNORO.Mobile.Inspection.Services.Extension;
-using TELNORO.Mobile.Infrastructure.Utilities;
+using static TELNORO.Mobile.Infrastructure.Utilities;
 using TELNORO.Style.Android.UIKit;
 using FFImageLoading.Views;
 using InspectionAndroid.Controllers;
-using InspectionAndroid.Models.Extension;
-using InspectionAndroid.Services.TinyIoC.Extension;
 using InspectionAndroid.CustomLayout.CustomRecyclerViewHolder;
 using InspectionAndroid.Interfaces;
-using ReportOverview = TELNORO.Mobile.Inspection.Presenter.ReportOverview;
-using ReportChecklistFilter = TELNORO.Mobile.Inspection.Presenter.ReportChecklistFilter;
-using ReportChecklist = TELNORO.Mobile.Inspection.Presenter.ReportChecklist;
-using ReportChecklistItemDetail = TELNORO.Mobile.Inspection.Presenter.ReportChecklistItemDetail;
-using ReportChecklistItemInfo = TELNORO.Mobile.Inspection.Presenter.ReportChecklistItemInfo;
 using TELNORO.Mobile.Inspection.Models;
 
 namespace InspectionAndroid.Activities

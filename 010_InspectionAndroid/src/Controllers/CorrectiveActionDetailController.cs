@@ -9,7 +9,7 @@ using Android.Text;
 using Android.Text.Style;
 using Android.Views.Animations;
 using Android.Views.InputMethods;
-using TELNORO.Style.Android.ApplicationController;
+using static TELNORO.Style.Android.ApplicationController;
 using TELNORO.Common.Utilities.Extension;
 using Java.Lang;
 using Java.Util;
@@ -19,14 +19,12 @@ using Exception = System.Exception;
 using Object = System.Object;
 using StringBuilder = System.Text.StringBuilder;
 using TELNORO.Mobile.Inspection.Models;
-using InspectionAndroid.Utilities;
 using System.Collections.Generic;
 using System.Reflection;
 using TELNORO.Mobile.Infrastructure.Models;
 using InspectionAndroid.CustomLayout.ThemeInputCollection;
 using System;
 using APP = TELNORO.Mobile.Inspection.AppSetting;
-using TELNORO.Mobile.Inspection.Constants;
 
 namespace InspectionAndroid.Controllers
 {

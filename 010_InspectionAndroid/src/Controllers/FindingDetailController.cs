@@ -6,8 +6,6 @@ using TELNORO.Common.Utilities.Extension;
 using TELNORO.Common.Utilities.Exception;
 using TELNORO.Style.Android;
 using Android.Framework.Core.Attribute;
-using Android.Framework.Core.Content;
-using Android.Framework.Core.Style;
 using Android.Framework.Core.UIKit;
 using Plugin.DeviceInfo.Abstractions;
 using InspectionAndroid.Interfaces;

@@ -10,7 +10,6 @@ using TELNORO.Style.Android;
 using InspectionAndroid.Activities;
 using System;
 using System.Reflection;
-using TELNORO.Common.Extension;
 using InspectionAndroid.Interfaces;
 
 namespace InspectionAndroid.Controllers

@@ -7,7 +7,6 @@ using TELNORO.Mobile.Inspection;
 using TELNORO.Mobile.Inspection.Models;
 using InspectionAndroid.Activities;
 using System;
-using TELNORO.Common.Extension;
 using TELNORO.Style.Android;
 using InspectionAndroid.Interfaces;
 using Android.Framework.Core.UIKit;

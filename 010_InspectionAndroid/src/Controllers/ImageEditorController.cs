@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Framework.Core.Attribute;
 using Android.Graphics;
-using TELNORO.Common.Extension;
 using TELNORO.Mobile.Inspection;
 using TELNORO.Style.Android;
 using InspectionAndroid.Activities;

@@ -8,7 +8,6 @@ using Android.Content;
 using Android.Framework.Core.Attribute;
 using Android.Framework.Core.Application;
 using Android.Framework.Core.UIKit;
-using TELNORO.Common.Extension;
 using TELNORO.Mobile.Inspection;
 using TELNORO.Mobile.Inspection.Models;
 using TELNORO.Style.Android;

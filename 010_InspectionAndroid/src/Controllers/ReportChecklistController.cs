@@ -19,8 +19,6 @@ using TELNORO.Mobile.Inspection;
 using TELNORO.Mobile.Inspection.Models;
 using TELNORO.Mobile.Inspection.Template.ReportChecklist;
 using TELNORO.Style.Android;
-using TELNORO.Style.Android.UIElement.Adapter;
-using TELNORO.Style.Android.Utilities;
 using InspectionAndroid.Activities;
 using InspectionAndroid.Interfaces;
 using Plugin.DeviceInfo.Abstractions;

@@ -4,7 +4,6 @@ namespace InspectionAndroid.Controllers
     using Android.Framework.Core.Attribute;
     using TELNORO.Mobile.Inspection.Models;
     using InspectionAndroid.Activities;
-    using InspectionAndroid.Tasks;
     using Plugin.DeviceInfo.Abstractions;
     using System;
     using System.Collections.Generic;

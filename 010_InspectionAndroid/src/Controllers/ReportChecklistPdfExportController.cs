@@ -6,7 +6,6 @@ namespace InspectionAndroid.Controllers
     using TELNORO.Mobile.Inspection.Models;
     using TELNORO.Style.Android;
     using InspectionAndroid.Activities;
-    using InspectionAndroid.Tasks;
     using Plugin.DeviceInfo.Abstractions;
     using System;
     using System.Collections.Generic;

@@ -4,7 +4,6 @@ using TELNORO.Common.Utilities;
 using TELNORO.Common.Utilities.Extension;
 using TELNORO.Common.Utilities.Exception;
 using TELNORO.Mobile.Inspection;
-using TELNORO.Mobile.Inspection.Extension;
 using TELNORO.Mobile.Inspection.Models;
 using TELNORO.Mobile.Inspection.Utilities;
 using TELNORO.Mobile.Infrastructure.Models;
@@ -16,9 +15,6 @@ using InspectionAndroid.Interfaces;
 using InspectionAndroid.Models;
 using InspectionAndroid.CustomLayout;
 using InspectionAndroid.CustomLayout.ThemeInputCollection;
-using InspectionAndroid.CustomLayout.ThemeLayoutInformation;
-using InspectionAndroid.CustomLayout.ThemeLayoutInputTitle;
-using InspectionAndroid.CustomLayout.ThemeListItemStringArray;
 
 using System;
 using System.Collections.Generic;

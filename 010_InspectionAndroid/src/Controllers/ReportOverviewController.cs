@@ -9,10 +9,8 @@ namespace InspectionAndroid.Controllers
     using TELNORO.Common.Utilities.Extension;
     using TELNORO.Common.Utilities.Models;
     using TELNORO.Common.Utilities.Service;
-    using TELNORO.Event.Progress.Models;
     using TELNORO.Mobile.Inspection;
     using TELNORO.Mobile.Inspection.Models;
-    using TELNORO.Style.Android.Model;
     using InspectionAndroid.Activities;
     using InspectionAndroid.Interfaces;
     using Plugin.DeviceInfo.Abstractions;

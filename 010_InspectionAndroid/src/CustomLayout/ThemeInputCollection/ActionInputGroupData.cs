@@ -9,13 +9,9 @@ using AndroidX.RecyclerView.Widget;
 
 using TELNORO.Common.Utilities;
 using TELNORO.Common.Utilities.Extension;
-using TELNORO.Mobile.UI.Control;
-using TELNORO.Mobile.UI.Control.ThemeInputCollection;
 using TELNORO.Style.Android;
 using TELNORO.Style.Android.UIKit;
-using TELNORO.Style.Android.UIKit.ThemeFormInput;
 
-using InspectionAndroid.CustomControls;
 
 using Java.Lang;
 
@@ -28,7 +24,6 @@ using System.Linq;
 using AndroidColor = System.Drawing.Color;
 using AndroidUtilities = Android.Framework.Core.Extension.AndroidUtilities;
 using LinearLayout = Android.Widget.LinearLayout;
-using Spannable = Android.Text.ISpannable;
 
 namespace InspectionAndroid.CustomLayout.ThemeInputCollection
 {

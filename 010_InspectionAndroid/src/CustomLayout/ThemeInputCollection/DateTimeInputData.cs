@@ -1,11 +1,9 @@
 using Android.App;
 using Android.Framework.Core.Application;
-using Android.Framework.Core.Utilities;
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using TELNORO.Mobile.Inspection;
 using TELNORO.Mobile.Inspection.Models;
-using TELNORO.Mobile.Inspection.Websocket.SOCKETMODELS;
 using TELNORO.Style.Android;
 using TELNORO.Style.Android.UIKit;
 using System;

@@ -6,7 +6,6 @@ using AndroidX.RecyclerView.Widget;
 using TELNORO.Style.Android.UIKit;
 using System;
 using Android.Content;
-using InspectionAndroid.CustomLayout.ThemeUIKitComponent;
 using Android.Widget;
 using TELNORO.Mobile.Inspection.Models;
 using AndroidX.ConstraintLayout.Widget;
