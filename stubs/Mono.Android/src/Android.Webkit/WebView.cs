@@ -1,7 +1,15 @@
 // Stand-in for Android.Webkit (Mono.Android): a WebView that "loads" a page (it finishes loading
 // on the UI thread, telling its WebViewClient) and hands out a print adapter. There is no browser
-// engine: the print adapter writes nothing into the PDF file it is given (see WebPrintAdapter).
+// engine: printing writes the page's text, line by line, into a plain PDF of the page size asked
+// for (see WebPrintAdapter.Write).
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
 using Android.Content;
 using Android.OS;
 using Android.Print;
@@ -40,9 +48,7 @@ namespace Android.Webkit
 		public virtual PrintDocumentAdapter CreatePrintDocumentAdapter(string documentName) => new WebPrintAdapter(this, documentName);
 
 		/// <summary>
-		/// Lays the page out in one go and reports the write as finished. Drawing the page into the
-		/// PDF is the browser engine's work, which this machine does not have: the output file is left
-		/// as it is (the one place to add it is Write).
+		/// Lays the page out in one go and writes the page's text into the PDF (see Write).
 		/// </summary>
 		sealed class WebPrintAdapter : PrintDocumentAdapter
 		{
@@ -66,7 +72,48 @@ namespace Android.Webkit
 				callback.OnWriteFinished(pages);
 			}
 
-			static void Write(string url, PrintAttributes attributes, string output) { }
+			/// <summary>
+			/// The page's text (a line per block element or table cell row, images as "[image]"), in
+			/// Helvetica, on pages of the media size (mils: 72 points an inch).
+			/// </summary>
+			static void Write(string url, PrintAttributes attributes, string output)
+			{
+				string html = File.ReadAllText(new Uri(url).LocalPath);
+				html = Regex.Replace(html, @"<(style|script|head)[^>]*>.*?</\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+				html = Regex.Replace(html, @"<img[^>]*>", "[image]", RegexOptions.IgnoreCase);
+				html = Regex.Replace(html, @"</?(br|p|div|tr|h\d|li|table)[^>]*>", "\n", RegexOptions.IgnoreCase);
+				html = Regex.Replace(html, @"</t[dh]>", "  ", RegexOptions.IgnoreCase);
+				string[] lines = WebUtility.HtmlDecode(Regex.Replace(html, "<[^>]+>", "")).Split('\n').Select(x => Regex.Replace(x, @"\s+", " ").Trim()).Where(x => x.Length > 0).ToArray();
+
+				var size = attributes?.Size ?? PrintAttributes.MediaSize.IsoA4;
+				double width = size.WidthMils * 72 / 1000.0, height = size.HeightMils * 72 / 1000.0;
+				int per_page = Math.Max(1, (int)((height - 72) / 14));
+				var pages = lines.Select((x, i) => (x, i)).GroupBy(x => x.i / per_page, x => x.x).Select(x => x.ToList()).DefaultIfEmpty(new List<string>()).ToList();
+
+				var objects = new List<string> { "<< /Type /Catalog /Pages 2 0 R >>", null, "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>" };
+				var kids = new List<string>();
+				foreach (var page in pages)
+				{
+					var content = new StringBuilder("BT /F1 10 Tf 14 TL 36 " + (height - 36).ToString("0.##", CultureInfo.InvariantCulture) + " Td\n");
+					foreach (var line in page)
+						content.Append('(').Append(line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") Tj T*\n");
+					content.Append("ET");
+					objects.Add($"<< /Length {Encoding.Latin1.GetByteCount(content.ToString())} >>\nstream\n{content}\nendstream");
+					objects.Add(string.Format(CultureInfo.InvariantCulture, "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {0:0.##} {1:0.##}] /Resources << /Font << /F1 3 0 R >> >> /Contents {2} 0 R >>", width, height, objects.Count));
+					kids.Add($"{objects.Count} 0 R");
+				}
+				objects[1] = $"<< /Type /Pages /Kids [{string.Join(" ", kids)}] /Count {kids.Count} >>";
+
+				using var writer = new MemoryStream();
+				void Put(string text) { var bytes = Encoding.Latin1.GetBytes(text); writer.Write(bytes, 0, bytes.Length); }
+				Put("%PDF-1.4\n");
+				var offsets = new List<long>();
+				for (int i = 0; i < objects.Count; i++) { offsets.Add(writer.Position); Put($"{i + 1} 0 obj\n{objects[i]}\nendobj\n"); }
+				long xref = writer.Position;
+				Put($"xref\n0 {objects.Count + 1}\n0000000000 65535 f \n" + string.Concat(offsets.Select(x => x.ToString("D10") + " 00000 n \n")));
+				Put($"trailer\n<< /Size {objects.Count + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+				File.WriteAllBytes(output, writer.ToArray());
+			}
 		}
 	}
 }
