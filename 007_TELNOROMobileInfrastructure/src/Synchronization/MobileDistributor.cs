@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Threading.Tasks;
 using HttpRequestException = TELNORO.Common.Utilities.Exception.HttpRequestException;
 
@@ -26,14 +25,6 @@ namespace TELNORO.Mobile.Infrastructure.Synchronization
     /// </summary>
     public abstract class MobileDistributor : Replicator.Distributor.Distributor
     {
-        /// <summary>
-        /// The Builder keeps the registered versions, and turns version text into a Version, in
-        /// non-public members, so they are reached by reflection; renaming them in Replicator turns
-        /// these into null and every version check fails.
-        /// </summary>
-        private static readonly MethodInfo _ToVersionMethodInfo = typeof(Builder).GetMethod("ToVersion", BindingFlags.Static | BindingFlags.NonPublic);
-        private static readonly FieldInfo _VersionCollectionFieldInfo = typeof(Builder).GetField("_VersionCollection", BindingFlags.Instance | BindingFlags.NonPublic);
-
         public abstract string ProductCode { get; }
         public abstract string ProductName { get; }
         public abstract string ProductServiceName { get; }
@@ -46,16 +37,13 @@ namespace TELNORO.Mobile.Infrastructure.Synchronization
         /// <summary>
         /// The versions added in OnVersionCreating, in the order they were added.
         /// </summary>
-        private IEnumerable<Replicator.Version> Versions => ((List<VersionBuilder>)_VersionCollectionFieldInfo.GetValue(ToBuilder(null, null))).Select(x => GetVersion(x.VersionString));
+        private IEnumerable<Replicator.Version> Versions => ToBuilder(null, null).Versions.Select(x => GetVersion(x.VersionString));
 
         /// <summary>
         /// Numbers the text as the Builder does, e.g. "2.0" and "2.0.0" give the same number. Throws
         /// VersionException for text that is not a version; the version need not be registered.
         /// </summary>
-        public Replicator.Version GetVersion(string version)
-        {
-            return (Replicator.Version)_ToVersionMethodInfo.Invoke(null, BindingFlags.DoNotWrapExceptions, null, new object[] { version }, null);
-        }
+        public Replicator.Version GetVersion(string version) => Builder.ToVersion(version);
 
         public bool Contains(Replicator.Version version) => Versions.Any(x => x == version);
 

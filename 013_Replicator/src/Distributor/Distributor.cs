@@ -40,6 +40,11 @@ namespace Replicator.Distributor
 		public sealed class Builder
 		{
 			private List<VersionBuilder> _VersionCollection = new();
+
+			/// <summary>
+			/// The versions added in OnVersionCreating, in the order they were added.
+			/// </summary>
+			public IReadOnlyList<VersionBuilder> Versions => this._VersionCollection;
 			private String _From;
 			private String _To;
 
@@ -115,7 +120,7 @@ namespace Replicator.Distributor
 			/// "major.minor[.build[.revision]]", each part 0 to 65535, packed 16 bits a part, so
 			/// "2.0" is 2 &lt;&lt; 48 and "2.0.1" comes after it.
 			/// </summary>
-			private static Version ToVersion(String version_str)
+			public static Version ToVersion(String version_str)
 			{
 				if (!System.Version.TryParse(version_str, out System.Version version))
 				{
