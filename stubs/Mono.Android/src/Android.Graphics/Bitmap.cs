@@ -83,6 +83,8 @@ namespace Android.Graphics
 		public class Options : Java.Lang.Object
 		{
 			public bool InJustDecodeBounds { get; set; }
+			/// <summary>As on Android, sizes are divided by it (a value below 1 counts as 1).</summary>
+			public int InSampleSize { get; set; }
 			public int OutWidth { get; set; }
 			public int OutHeight { get; set; }
 		}
@@ -107,7 +109,7 @@ namespace Android.Graphics
 		{
 			if (opts != null) opts.OutWidth = opts.OutHeight = -1;
 			if (bytes == null || !ReadSize(bytes, out int width, out int height)) return null;
-			if (opts != null) { opts.OutWidth = width; opts.OutHeight = height; }
+			if (opts != null) { width /= Math.Max(1, opts.InSampleSize); height /= Math.Max(1, opts.InSampleSize); opts.OutWidth = width; opts.OutHeight = height; }
 			return opts?.InJustDecodeBounds == true ? null : new Bitmap(bytes, width, height);
 		}
 

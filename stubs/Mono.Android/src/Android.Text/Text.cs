@@ -102,6 +102,7 @@ namespace Android.Text
 		{
 			TruncateAt() { }
 			public static TruncateAt End { get; } = new TruncateAt();
+			public static TruncateAt Marquee { get; } = new TruncateAt();
 		}
 	}
 }

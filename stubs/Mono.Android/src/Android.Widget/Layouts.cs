@@ -101,6 +101,16 @@ namespace Android.Widget
 		public virtual bool FillViewport { get; set; }
 	}
 
+	/// <summary>Plays nothing: it keeps the video's path and whether it was started.</summary>
+	public class VideoView : View
+	{
+		public VideoView(Context context) : base(context) { }
+		internal string VideoPath { get; private set; }
+		public virtual void SetVideoPath(string path) => VideoPath = path;
+		public virtual void Start() => IsPlaying = VideoPath != null;
+		public virtual bool IsPlaying { get; private set; }
+	}
+
 	public class ImageView : View
 	{
 		public ImageView(Context context) : base(context) { }
@@ -108,6 +118,9 @@ namespace Android.Widget
 		internal int ImageResource { get; private set; }
 		internal ScaleType ImageScaleType { get; private set; }
 		public virtual void SetImageResource(int resId) => ImageResource = resId;
+		/// <summary>The bitmap shown; null shows nothing.</summary>
+		internal global::Android.Graphics.Bitmap ImageBitmap { get; private set; }
+		public virtual void SetImageBitmap(global::Android.Graphics.Bitmap bm) => ImageBitmap = bm;
 		public virtual void SetScaleType(ScaleType scaleType) => ImageScaleType = scaleType;
 
 		public sealed class ScaleType : Java.Lang.Object
