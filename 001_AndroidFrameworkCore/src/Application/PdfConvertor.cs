@@ -46,7 +46,7 @@ namespace Android.Framework.Core.Application {
 				// Ensures the output file exists before it is later opened as a
 				// ParcelFileDescriptor.
 				if (!System.IO.File.Exists(output)) {
-					System.IO.File.Create(output);
+					System.IO.File.Create(output).Dispose();
 				}
 
 				// Layout can only start once the page has finished loading.

@@ -127,7 +127,7 @@ namespace InspectionAndroid.Activities
 
             // The vessel name is shown in the inner second label of the popover.
             _VesselPopover.SecondView.SecondView.Text = AppSetting.VESSEL.VESSEL_NAME;
-            _UserLabel.Text = Configuration.GetLoginUserNamePreview();
+            _UserLabel.Text = TELNORO.Mobile.Inspection.Configuration.GetLoginUserNamePreview();
             _UserNameLabel.Text = AppSetting.USER.NAME;
 
             // Reset shows the progress bar and hides the list until the next Notify call replaces

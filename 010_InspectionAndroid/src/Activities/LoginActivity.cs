@@ -79,7 +79,7 @@ namespace InspectionAndroid.Activities
         /// let it fill the width between its 35 dp side margins. For example, a 600 dp tablet gets
         /// 380 dp, a 360 dp phone gets the full width.
         /// </summary>
-        public override void ViewConfigurationChanged(Configuration configuration)
+        public override void ViewConfigurationChanged(Android.Content.Res.Configuration configuration)
         {
             _ContentContainer.LayoutParameters.Width = configuration.ScreenWidthDp > 500 ? AndroidUtilities.ToDp(380) : ViewGroup.LayoutParams.MatchParent;
         }
@@ -129,11 +129,18 @@ namespace InspectionAndroid.Activities
             _LogoImage.SetDpLayoutParams(115, 115).SetImageResource(Resource.Drawable.ic_bH_logo);
 
             titleContainer.SetWrapContent().SetOrientationVertical().SetDpMarginLeft(10).SetGravity(GravityFlags.CenterHorizontal);
-            _LogoLabel.SetWrapContent().FontMontserratBold(45).SetSingleLine().SetTextColor(UITheme.Color.Theme).Ellipsize(TextUtils.TruncateAt.End);
+            _LogoLabel.SetWrapContent().FontMontserratBold(45).SetSingleLine();
+            _LogoLabel.SetTextColor(UITheme.Color.Theme);
+            _LogoLabel.Ellipsize = TextUtils.TruncateAt.End;
             logoDivider.SetDpWidthMatchParent(1).SetDpMarginTop(2).SetBackgroundColor(UITheme.Color.Theme);
-            _AppLabel.SetWrapContent().SetDpMarginTop(2).FontMontserratBold(21).SetSingleLine().SetTextColor(UITheme.Color.Theme).Ellipsize(TextUtils.TruncateAt.End);
+            _AppLabel.SetWrapContent().SetDpMarginTop(2).FontMontserratBold(21).SetSingleLine();
+            _AppLabel.SetTextColor(UITheme.Color.Theme);
+            _AppLabel.Ellipsize = TextUtils.TruncateAt.End;
 
-            _TitleLabel.SetWidthMatchParentHeightWrapContent().SetDpMarginTop(20).FontMontserratExtraLight(18).SetSingleLine().SetTextColor(UITheme.Color.Theme).SetGravity(GravityFlags.CenterHorizontal).Ellipsize(TextUtils.TruncateAt.End);
+            _TitleLabel.SetWidthMatchParentHeightWrapContent().SetDpMarginTop(20).FontMontserratExtraLight(18).SetSingleLine();
+            _TitleLabel.SetTextColor(UITheme.Color.Theme);
+            _TitleLabel.Gravity = GravityFlags.CenterHorizontal;
+            _TitleLabel.Ellipsize = TextUtils.TruncateAt.End;
 
             titleContainer.AddView(_LogoLabel, logoDivider, _AppLabel);
             iconContainer.AddView(_LogoImage, titleContainer);
@@ -165,7 +172,9 @@ namespace InspectionAndroid.Activities
             // weight 1 lets it take the remaining row width so the restore button stays pinned to
             // the right.
             _RememberMeCB.SetWidthMatchParentHeightWrapContent<LinearLayout.LayoutParams>().SetDpMarginLeft(-4).SetLinearWeight(1);
-            _RememberMeCB.FontDefault(14).SetSingleLine().SetTextColor(AndroidColor.ToColorStateList(Color.DarkGray)).Ellipsize(TextUtils.TruncateAt.End);
+            _RememberMeCB.FontDefault(14).SetSingleLine();
+            _RememberMeCB.SetTextColor(AndroidColor.ToColorStateList(Color.DarkGray));
+            _RememberMeCB.Ellipsize = TextUtils.TruncateAt.End;
             SpannableString privacyText = new SpannableString("\uF1DA  Database");
             // Only the first character, the icon glyph, gets the icon font; the two spaces and the
             // label keep the button's own typeface.

@@ -46,7 +46,7 @@ namespace InspectionAndroid.Activities
             _NavLabel = new UITextLabel(Activity);
             _NavLabel.SetWidthMatchParentHeightWrapContent();
             _NavLabel.SetDpPadding(25, 25);
-            _NavLabel.FontDefault(size: 14);
+            _NavLabel.FontDefault(text_size: 14);
             _NavLabel.SetSingleLine(true);
             _NavLabel.SetTextColor(UITheme.Color.Theme);
             ContentView.AddView(_NavLabel);

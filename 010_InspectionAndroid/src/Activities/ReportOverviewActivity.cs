@@ -205,7 +205,7 @@ namespace InspectionAndroid.Activities
         void ReportAdapter_OnViewHolderBinding(RecyclerView.ViewHolder view, int position)
         {
             UIReportOverviewViewHolder _view = (UIReportOverviewViewHolder)view;
-            ReportOverview _source = Controller.ReportList.ResultList[position];
+            var _source = Controller.ReportList.ResultList[position];
             REPORT_INFO _report = _source.Source;
 
             _view.InfoClickHandler = Controller.PresentReportDetail;

@@ -47,7 +47,7 @@ namespace InspectionAndroid.Activities
 
         public int RowsInSection(int section) => Controller.MenuList[section].Count;
 
-        public UITableViewStyle StyleForRow(int section, int position) => UITableViewStyle.SubtitleButton;
+        public UITableViewStyle StyleForRow(int section, int position) => UITableViewStyle.Subtitle;
 
         public void OnViewHolderBinding(UITableHeaderViewHolder.UITableInputViewHolder view, int section, int position)
         {

@@ -85,7 +85,7 @@ namespace InspectionAndroid.Activities
 
         public int RowsInSection(int section) => 1;
 
-        public UITableViewStyle StyleForRow(int section, int position) => UITableViewStyle.Input;
+        public UITableViewStyle StyleForRow(int section, int position) => UITableViewStyle.Textbox;
 
         public void OnViewHolderBinding(UITableHeaderViewHolder.UITableInputViewHolder view, int section, int position)
         {

@@ -149,7 +149,7 @@ namespace InspectionAndroid.Activities
             progressContainer.SetDpPadding(30, 30, 30, 30);
             
             _StatusLabel.SetWidthMatchParentHeightWrapContent();
-            _StatusLabel.FontDefault(size: 18);
+            _StatusLabel.FontDefault(text_size: 18);
             _StatusLabel.SetTextColor(UITheme.Color.Theme);
             _StatusLabel.Gravity = GravityFlags.CenterHorizontal;
             
@@ -168,7 +168,7 @@ namespace InspectionAndroid.Activities
             stageContainer.SetOrientationVertical();
             _StageBar.SetWidthMatchParentHeightWrapContent();
             _StageLabel.SetWidthMatchParentHeightWrapContent();
-            _StageLabel.FontDefault(size: 14);
+            _StageLabel.FontDefault(text_size: 14);
             _StageLabel.Gravity = GravityFlags.Right;
             stageContainer.AddView(_StageBar, _StageLabel);
             
@@ -177,7 +177,7 @@ namespace InspectionAndroid.Activities
             taskContainer.SetDpMarginTop(15);
             _TaskBar.SetWidthMatchParentHeightWrapContent();
             _TaskLabel.SetWidthMatchParentHeightWrapContent();
-            _TaskLabel.FontDefault(size: 14);
+            _TaskLabel.FontDefault(text_size: 14);
             _TaskLabel.Gravity = GravityFlags.Right;
             taskContainer.AddView(_TaskBar, _TaskLabel);
             

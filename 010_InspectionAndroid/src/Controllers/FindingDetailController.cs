@@ -18,7 +18,7 @@ using TELNORO.Mobile.Inspection.Utilities;
 
 namespace InspectionAndroid.Controllers
 {
-    [Navigation(typeof(FindingDetailActivity), new Idiom[] { Idiom.Desktop, Idiom.TV })]
+    [Navigation(typeof(FindingDetailActivity), new Idiom[] { Idiom.Phone, Idiom.Tablet })]
     public class FindingDetailController : RootController<IFindingDetailActivity>
     {
         #region Fields
@@ -217,7 +217,7 @@ namespace InspectionAndroid.Controllers
             {
                 AllowDeselect = true
             };
-            _Input[AIType][ICauseField] = new TreePickerInputData(this, TreeViewPickerController.UISelection.Several, "Immediate Cause", true, "REC_ID", "PARENT_REC", "DESCRIPTION");
+            _Input[AIType][ICauseField] = new TreePickerInputData(this, TreeViewPickerController.UISelection.Multiple, "Immediate Cause", true, "REC_ID", "PARENT_REC", "DESCRIPTION");
             _Input[AIType][CActionField] = new ActionInputGroupData("Corrective Action", "INPUT_ACTION_TAKEN", "INPUT_START_DATE", "INPUT_END_DATE", "INPUT_RESOURCES_NAME")
             {
                 List = new List<CORRECTIVE_ACTION_DETAIL>()
@@ -239,7 +239,7 @@ namespace InspectionAndroid.Controllers
             {
                 AllowDeselect = true
             };
-            _Input[NAType][ICauseField] = new TreePickerInputData(this, TreeViewPickerController.UISelection.Several, "Immediate Cause", true, "REC_ID", "PARENT_REC", "DESCRIPTION");
+            _Input[NAType][ICauseField] = new TreePickerInputData(this, TreeViewPickerController.UISelection.Multiple, "Immediate Cause", true, "REC_ID", "PARENT_REC", "DESCRIPTION");
             _Input[NAType][CActionField] = new ActionInputGroupData("Corrective Action", "INPUT_ACTION_TAKEN", "INPUT_START_DATE", "INPUT_END_DATE", "INPUT_RESOURCES_NAME")
             {
                 List = new List<CORRECTIVE_ACTION_DETAIL>()
@@ -264,7 +264,7 @@ namespace InspectionAndroid.Controllers
             {
                 AllowDeselect = true
             };
-            _Input[NCType][ICauseField] = new TreePickerInputData(this, TreeViewPickerController.UISelection.Several, "Immediate Cause", true, "REC_ID", "PARENT_REC", "DESCRIPTION");
+            _Input[NCType][ICauseField] = new TreePickerInputData(this, TreeViewPickerController.UISelection.Multiple, "Immediate Cause", true, "REC_ID", "PARENT_REC", "DESCRIPTION");
             _Input[NCType][CActionField] = new TextLineInputData("Corrective Action", true, 4000);
             _Input[NCType][ResourceField] = new ItemPickerInputData(this, ResourceField, true, "USERID", "NAME");
             _Input[NCType][DateField] = new InputGroupData()
@@ -1082,7 +1082,7 @@ namespace InspectionAndroid.Controllers
 
                 UIActivity.PushOrStartActivity(controller);
             }
-            else if (data is ActionInputGroupData.ActionInputData action_click && name == nameof(action_click.Click))
+            else if (data is ActionInputGroupData.ActionInputData action_click && name == "Click")
             {
                 var input = _Input[TypeKey];
 
@@ -1094,7 +1094,7 @@ namespace InspectionAndroid.Controllers
 
                 UIActivity.PushOrStartActivity(controller);
             }
-            else if (data is ActionInputGroupData.ActionInputData action_delete && name == nameof(action_delete.Delete) && await UIAlertDialog.AlertConfirmationAsync(MainActivity))
+            else if (data is ActionInputGroupData.ActionInputData action_delete && name == "Delete" && await UIAlertDialog.AlertConfirmationAsync(MainActivity))
             {
                 action_delete.RemoveFromParent();
             }

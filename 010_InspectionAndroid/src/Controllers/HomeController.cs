@@ -96,7 +96,7 @@ namespace InspectionAndroid.Controllers
                 if ((uri = await CameraAsync(IUIActivity)) == null) return;
 
                 DocumentManager manager = new();
-                await manager.AddAsync(path: Android.Framework.Core.Application.UriParse.GetPath(MainActivity, uri));
+                await manager.AddAsync(null, path: Android.Framework.Core.Application.UriParse.GetPath(MainActivity, uri));
                 PresentFindingDetail(manager: manager);
             }, Activity, MethodBase.GetCurrentMethod());
             TELNOROIndicator.Hide();

@@ -16,6 +16,7 @@ namespace InspectionAndroid.Controllers
     using System;
     using System.Reflection;
     using System.Threading.Tasks;
+    using Configuration = TELNORO.Mobile.Inspection.Configuration;
 
     /// <summary>
     /// Entry screen of the app; when a credential is saved it signs in by itself without showing

@@ -48,7 +48,7 @@ namespace InspectionAndroid.Controllers
       {
         // Sync goes through a server connection check on the main database, with credential
         // verification turned on.
-        presenting.StartActivity(new ServerConnectionController(AppSetting.DB_PATH, AppSetting.USER, verify: true, public_check: true));
+        presenting.StartActivity(new ServerConnectionController(AppSetting.DB_PATH, AppSetting.USER, verify: true, auto_sync: true));
       }
       else if (position == 1)
       {

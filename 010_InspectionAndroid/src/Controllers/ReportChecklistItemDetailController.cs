@@ -221,7 +221,7 @@ namespace InspectionAndroid.Controllers
             _Input[DescriptionField] = new LabelData(Size: 15, MarqueeMode: true);
             _Input[CommentField] = new TextLineInputData(DescriptionField, 1000);
             _Input[DocumentField] = new DocumentInputData(this);
-            _Input[LocationField] = new TreePickerInputData(this, UISelection.EmptyAndChildToParent, LocationField, "REC_ID", "PARENT_REC", "DESCRIPTION") { List = LocationList, AllowDeselect = true};
+            _Input[LocationField] = new TreePickerInputData(this, UISelection.SingleWithParent, LocationField, "REC_ID", "PARENT_REC", "DESCRIPTION") { List = LocationList, AllowDeselect = true};
             _Input[RatingField] = new ItemPickerInputData(this, RatingField, "INSPCOND_CODE", "INSPCOND_DESCRIPTION") { List = RatingList, AllowDeselect = true };
             _Input[ActionField] = new TextLineInputData("Corrective Action", 4000);
             _Input[ResourceField] = new ItemPickerInputData(this, ResourceField, "USERID", "NAME") { List = ResourceList, AllowDeselect = true };

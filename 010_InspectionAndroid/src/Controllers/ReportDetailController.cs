@@ -88,6 +88,55 @@ namespace InspectionAndroid.Controllers
 
         #endregion
 
+        #region Constructor
+
+        public ReportDetailController(REPORT_INFO report = null)
+        {
+            // A null report opens a blank form for a new report; Report is then a fresh object that
+            // the save fills for the list.
+            Report = report ?? new REPORT_INFO();
+            IsNewReport = report == null;
+
+            // Both dates of a new report start on the device's current date.
+            _DefaultStartDate = new Dictionary<string, DateTime> { { AUType, AppSetting.DEVICE_DATE_NOW }, { IAType, AppSetting.DEVICE_DATE_NOW } };
+            _DefaultEndDate = new Dictionary<string, DateTime> { { AUType, AppSetting.DEVICE_DATE_NOW }, { IAType, AppSetting.DEVICE_DATE_NOW } };
+            _ReportTitle = new Dictionary<string, string> { { AUType, null }, { IAType, null } };
+            _Input = new Dictionary<string, InputDictionary> { { AUType, new InputDictionary() }, { IAType, new InputDictionary() } };
+
+            // The positions are the ones IsAuditReport and IsInternal read: 0 internal audit,
+            // 1 external audit, 2 internal inspection, 3 external inspection.
+            ReportTypeList = new List<ItemPickerInstance>
+            {
+                new ItemPickerInstance(0, "Internal Audit"),
+                new ItemPickerInstance(1, "External Audit"),
+                new ItemPickerInstance(2, "Internal Inspection"),
+                new ItemPickerInstance(3, "External Inspection")
+            };
+
+            // One report type input is shared by both forms, so switching category keeps it.
+            _ReportTypeInput = new ItemPickerInputData(this, "Report Type", true, "Id", "Description") { List = ReportTypeList };
+
+            foreach (string cat in new string[] { AUType, IAType })
+            {
+                bool is_audit = cat == AUType;
+
+                _Input[cat][ReportTypeField] = _ReportTypeInput;
+                _Input[cat][TypeField] = new TreePickerInputData(this, TreeViewPickerController.UISelection.Single, is_audit ? "Audit Type" : "Inspection Type", true, "REC_ID", "PARENT_REC", "DESCRIPTION");
+                _Input[cat][DateField] = new InputGroupData()
+                {
+                    new DateTimeInputData(DateTimeStyle.Date, "Date From", true){ Value = _DefaultStartDate[cat] },
+                    new DateTimeInputData(DateTimeStyle.Date, "Date To", true){ Value = _DefaultEndDate[cat] }
+                };
+                _Input[cat][ChecklistNameField] = new ItemPickerInputData(this, "Checklist Name", true, "CHECKLISTTMPL_RECID", "DESCRIPTION");
+                _Input[cat][PortField] = new ItemPickerInputData(this, is_audit ? "Port of Audit" : "Port of Inspection", true, "PORT_CODE", "PORT_DESCRIPTION");
+                _Input[cat][InspectorField] = new ItemPickerInputData(this, is_audit ? "Auditor" : InspectorField, true, "INSPECTOR_ID", "OTHER_NAME");
+                _Input[cat][DetailField] = new TextLineInputData("Description");
+                _Input[cat][ResponsibleField] = new ItemPickerInputData(this, ResponsibleField, "USERID", "NAME");
+            }
+        }
+
+        #endregion
+
         #region ControllerStarted
 
         protected override async void ControllerLoaded()

@@ -244,7 +244,7 @@ namespace InspectionAndroid.Controllers
             TELNOROIndicator.ShowLoading();
             await ApplicationController.ConEx.ExceptionAsync(async () =>
             {
-                var files = await RootController.GetFileContentAsync(MainActivity, "*/*", false);
+                var files = await RootController.GetFileContentAsync(IUIActivity, "*/*", false);
                 if (files.Length != 0)
                 {
                     string path = files[0].FullPath;

@@ -8,6 +8,7 @@ using TELNORO.Mobile.Infrastructure.Synchronization;
 using TELNORO.Mobile.Inspection;
 using TELNORO.Style.Android;
 using Exception = TELNORO.Common.Utilities.Exception.TELNOROException;
+using Configuration = TELNORO.Mobile.Infrastructure.Credentials.Configuration;
 using InspectionAndroid.Activities;
 using InspectionAndroid.Interfaces;
 using Plugin.DeviceInfo.Abstractions;
@@ -21,7 +22,7 @@ namespace InspectionAndroid.Controllers
     /// Edits and tests the data and login server addresses. With auto_sync set, it starts a sync on
     /// load and closes itself after the sync succeeds.
     /// </summary>
-    [Navigation(typeof(ServerConnectionActivity), new Idiom[] { Idiom.Desktop, Idiom.TV })]
+    [Navigation(typeof(ServerConnectionActivity), new Idiom[] { Idiom.Phone, Idiom.Tablet })]
     public class ServerConnectionController : RootController<IServerConnectionActivity>
     {
         public event EventHandler OnSyncSuccessed;

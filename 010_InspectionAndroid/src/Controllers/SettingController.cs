@@ -20,6 +20,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using Configuration = TELNORO.Mobile.Infrastructure.Credentials.Configuration;
 
 // https://developer.android.com/guide/topics/providers/content-provider-creating#FileProvider
 // https://stackoverflow.com/questions/49461500/how-should-i-share-my-sqlite-database-on-my-xamarin-forms-app
@@ -31,7 +32,7 @@ namespace InspectionAndroid.Controllers
     /// Settings screen controller. When no user is passed in, a login screen is opened on load, and
     /// the Restore Database entry is shown only when a user was supplied at construction.
     /// </summary>
-    [Navigation(typeof(SettingActivity), new Idiom[] { Idiom.Desktop, Idiom.TV })]
+    [Navigation(typeof(SettingActivity), new Idiom[] { Idiom.Phone, Idiom.Tablet })]
     public class SettingController : RootController
     {
         // Opened in ControllerLoaded and disposed in ViewDismissed; it is null before the view
@@ -222,7 +223,7 @@ namespace InspectionAndroid.Controllers
                     // The first argument is passed to FileEncrypt as is; its meaning is defined by
                     // that class.
                     FileEncrypt fileEncrypt = new FileEncrypt(1000000, input, output);
-                    fileEncrypt.MetadataType = MetadataType.JSON;
+                    fileEncrypt.MetadataType = MetadataType.Json;
                     fileEncrypt.Metadata = (Dictionary<string, object>)FileHandler.PrepareMetadata(this._Connection);
                     fileEncrypt.Progress += (s, e) =>
                     {

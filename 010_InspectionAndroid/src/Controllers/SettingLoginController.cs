@@ -12,6 +12,7 @@ using Plugin.DeviceInfo.Abstractions;
 using System;
 using System.Threading.Tasks;
 using Exception = TELNORO.Common.Utilities.Exception.TELNOROException;
+using Configuration = TELNORO.Mobile.Infrastructure.Credentials.Configuration;
 
 namespace InspectionAndroid.Controllers
 {
@@ -19,7 +20,7 @@ namespace InspectionAndroid.Controllers
     /// Login prompt for settings. Built with a connection, it verifies against the local database.
     /// Built with a user ID, it locks that ID and skips verification.
     /// </summary>
-    [Navigation(typeof(SettingLoginActivity), new Idiom[] { Idiom.Desktop, Idiom.TV })]
+    [Navigation(typeof(SettingLoginActivity), new Idiom[] { Idiom.Phone, Idiom.Tablet })]
     public class SettingLoginController : RootController<ISettingLoginActivity>
     {
         private SQLiteConnection _Connection;

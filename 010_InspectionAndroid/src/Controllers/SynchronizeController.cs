@@ -69,7 +69,7 @@ namespace InspectionAndroid.Controllers
     /// </summary>
     private async void Synchronize()
     {
-      var manager = (PowerManager)UIActivity.GetSystemService(Context.PowerService);
+      var manager = (PowerManager)UIActivity.GetSystemService(Android.Content.Context.PowerService);
       // A screen-dim wake lock stops the device sleeping during a long sync. The finally releases
       // it on success, on cancel and on error.
       var wake = manager.NewWakeLock(WakeLockFlags.ScreenDim, "Synchronization");

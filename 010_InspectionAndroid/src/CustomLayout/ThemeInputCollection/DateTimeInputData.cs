@@ -83,7 +83,7 @@ namespace InspectionAndroid.CustomLayout.ThemeInputCollection
             // Any style other than DATE is treated as a time field.
             switch (Style)
             {
-                case DateTimeStyle.DATE:
+                case DateTimeStyle.Date:
                     holder.Text = Value?.ToString(DateFormat);
                     holder.IconText = "\uF073";
                     break;
@@ -110,7 +110,7 @@ namespace InspectionAndroid.CustomLayout.ThemeInputCollection
         {
             switch (Style)
             {
-                case DateTimeStyle.DATE:
+                case DateTimeStyle.Date:
                     DatePickerDialog date_pick = new DatePickerDialog(context);
                     // With no value yet the picker opens on today.
                     date_pick.UpdateDate(Value.HasValue ? Value.Value : DateTime.Now);

@@ -148,7 +148,7 @@ namespace InspectionAndroid.CustomLayout.ThemeInputCollection
                 _TrueRadio.SetPaddingY(RadioButtonSpacingY);
                 _TrueRadio.FontDefault(14);
                 _TrueRadio.SetSingleLine(true);
-                _TrueRadio.SetTextColor(new UIColorState(UITheme.Color.EditText.Textbox.Text, UIControlState.Default)
+                _TrueRadio.SetTextColor(new UIColorState(UITheme.Color.EditText.Textbox.Text, UIControlState.Enabled)
                     .SetColor(UITheme.Color.EditText.Textbox.TextDisabled, UIControlState.Disabled)
                     .ToColorStateList());
                 // With a single line and an end ellipsis, long answer text is cut short instead of
@@ -158,7 +158,7 @@ namespace InspectionAndroid.CustomLayout.ThemeInputCollection
                 _FalseRadio.SetPaddingY(RadioButtonSpacingY);
                 _FalseRadio.FontDefault(14);
                 _FalseRadio.SetSingleLine(true);
-                _FalseRadio.SetTextColor(new UIColorState(UITheme.Color.EditText.Textbox.Text, UIControlState.Default)
+                _FalseRadio.SetTextColor(new UIColorState(UITheme.Color.EditText.Textbox.Text, UIControlState.Enabled)
                     .SetColor(UITheme.Color.EditText.Textbox.TextDisabled, UIControlState.Disabled)
                     .ToColorStateList());
                 _FalseRadio.Ellipsize = Android.Text.TextUtils.TruncateAt.End;
