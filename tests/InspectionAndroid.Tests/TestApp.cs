@@ -4,6 +4,11 @@ using System.IO;
 using System.Linq;
 using TELNORO.Mobile.Inspection;
 using TELNORO.Mobile.Infrastructure.SQLite;
+using Android.App;
+using Android.Framework.Core.UIKit;
+using InspectionAndroid.Controllers;
+using Platform.Environment;
+using TELNORO.Style.Android;
 using Xunit;
 using CredentialConfiguration = TELNORO.Mobile.Infrastructure.Credentials.Configuration;
 using CredentialLogin = TELNORO.Mobile.Infrastructure.Credentials.Login;
@@ -19,7 +24,7 @@ namespace InspectionAndroid.Tests
     {
         public const string UserId = "INSP01", Password = "secret";
 
-        class MemoryUserDefault : Dictionary<string, object>, Platform.Environment.IUserDefault
+        class MemoryUserDefault : Dictionary<string, object>, IUserDefault
         {
             public bool HasKey(string key) => ContainsKey(key);
             public void RemoveKey(string key) => Remove(key);
@@ -48,9 +53,11 @@ namespace InspectionAndroid.Tests
         }
 
         /// <summary>A database file in the app's Database folder, made from the schema and the test rows.</summary>
-        public static string CreateDatabase(string name = "inspection.db")
+        public static string CreateDatabase(string name = "inspection.db", string folder = null)
         {
-            string path = Path.Combine(AppSetting.DATABASE_DIRECTORY, name);
+            string path = Path.Combine(folder ?? AppSetting.DATABASE_DIRECTORY, name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.Delete(path);
             using (SQLiteConnection connection = new SQLiteConnection(path, false))
             {
                 RunScript(connection, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Schema", "schema.sql")));
@@ -65,6 +72,12 @@ namespace InspectionAndroid.Tests
         {
             Configure();
             Assert.True(Configuration.SetDbPath(CreateDatabase()));
+            SetSignedIn();
+        }
+
+        /// <summary>What Configuration.Login sets once License.Verify has passed, on the app's database.</summary>
+        public static void SetSignedIn()
+        {
             var connection = AppSetting.TELNORO_SQLITE;
             var db_info = CredentialConfiguration.GetDbInfo(connection);
             var user = CredentialLogin.Verify(connection, UserId, Password);
@@ -76,6 +89,34 @@ namespace InspectionAndroid.Tests
             AppSetting.VESSEL = vessel;
             AppSetting.IS_REPORT_EVENT_GRANTED = Configuration.GetUserPrivilege(connection, "SAFIR_1REPORT", UserId);
             AppSetting.IS_REPORT_AU_IA_GRANTED = Configuration.GetUserPrivilege(connection, "SAFIR_1REPORTIA", UserId);
+        }
+
+        /// <summary>
+        /// Starts the app (MainActivity) with a new database of the test rows set as the app's
+        /// database, or with none.
+        /// </summary>
+        public static void StartApp(bool with_database = true)
+        {
+            IUserDefault preferences = global::Platform.Environment.Android.UserDefault.Instance;
+            preferences.SetString(nameof(AppSetting.DB_PATH), with_database ? CreateDatabase("ship.db", Path.Combine(DeviceHost.FilesRoot, "files", "Database")) : null);
+            preferences.SetString(nameof(AppSetting.USER.USERID), null);
+            TestScreen.Host.StartMainLauncher(typeof(InspectionAndroid.MainActivity).Assembly);
+        }
+
+        /// <summary>
+        /// The app started on its database and signed in behind the licence check, showing the
+        /// screens a login opens (LoginController.PresentLogin): home, findings and reports.
+        /// </summary>
+        public static void StartSignedIn()
+        {
+            StartApp();
+            SetSignedIn();
+            UIActivity login = (UIActivity)TestScreen.Host.TopActivity;
+            TestScreen.Host.Post(() => login.StartActivity(ApplicationController.GetTabController(
+                ApplicationController.GetNavController(new HomeController()),
+                ApplicationController.GetNavController(new FindingOverviewController()),
+                ApplicationController.GetNavController(new ReportOverviewController()))));
+            TestScreen.Host.RunUntilIdle();
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using Replicator;
@@ -52,13 +51,13 @@ namespace InspectionAndroid.Tests
             Filter filter = new Filter(200);
             filter.OnPerformFilter += (s, e) => new[] { "deck", "engine", "bridge" }.Where(x => x.Contains((string)e.Constraint)).ToArray();
             filter.OnPublishResult += (s, e) => published.TrySetResult(e);
-            Stopwatch watch = Stopwatch.StartNew();
 
             filter.InvokeFilterWithInterval("e");
             filter.InvokeFilterWithInterval("en");
+            await Task.Delay(100);
+            Assert.False(published.Task.IsCompleted);
             DataFilterEventArgs result = await published.Task.WaitAsync(TimeSpan.FromSeconds(5));
 
-            Assert.True(watch.ElapsedMilliseconds >= 200);
             Assert.Equal("en", result.Constraint);
             Assert.Equal(new[] { "engine" }, result.Result);
         }

@@ -183,6 +183,9 @@ namespace Android.App
 			{
 				var clock = Stopwatch.StartNew();
 				var quietSince = TimeSpan.Zero;
+				// Pool threads already busy when the pump starts belong to the host (e.g. a test
+				// runner) or to work that an earlier pump waited for already.
+				int baseline = BusyThreads();
 				while (clock.Elapsed < maxWait)
 				{
 					if (Looper.MainLooper.TryTake(out var work))
@@ -191,27 +194,20 @@ namespace Android.App
 						quietSince = clock.Elapsed;
 						continue;
 					}
-					if (BackgroundBusy()) quietSince = clock.Elapsed;
+					if (BusyThreads() > baseline || ThreadPool.PendingWorkItemCount > 0) quietSince = clock.Elapsed;
 					if (clock.Elapsed - quietSince >= settle) break;
 					Looper.MainLooper.WaitForWork(10);
 				}
 			}
 		}
 
-		/// <summary>
-		/// Work queued on or running in the thread pool (other than the calling thread), beyond the
-		/// fewest pool threads ever seen busy: a host such as a test runner keeps some blocked for good.
-		/// </summary>
-		static bool BackgroundBusy()
+		/// <summary>The pool threads busy (other than the calling thread).</summary>
+		static int BusyThreads()
 		{
 			ThreadPool.GetMaxThreads(out int max, out _);
 			ThreadPool.GetAvailableThreads(out int available, out _);
-			int busy = max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
-			_idleBusy = Math.Min(_idleBusy, busy);
-			return busy > _idleBusy || ThreadPool.PendingWorkItemCount > 0;
+			return max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
 		}
-
-		static int _idleBusy = int.MaxValue;
 
 		/// <summary>Runs a command on the UI thread, then the queue until idle; the events list starts afresh.</summary>
 		void Command(Action action)
