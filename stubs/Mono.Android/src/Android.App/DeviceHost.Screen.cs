@@ -10,7 +10,8 @@
 //     4. LinearLayout "Report 7 | 12/05" [tap]    (disabled), (selected); a tappable group without text
 //   -- dialog "Title"                             shows its inner texts
 //      message                      then each open dialog, menu or list with its numbered items and
-//     5. Button "OK" [tap]          buttons (neutral, negative, positive: left to right)
+//     5. Button "OK" [tap]          buttons (neutral, negative, positive: left to right), but not those
+//                                   of an activity that another covers
 //   -- toast: Saved                 then what happened since the last command: toasts, copies,
 //   -- error: ...                   intents that left the app, errors the UI thread threw
 using System;
@@ -49,7 +50,7 @@ namespace Android.App
 				lines.Add("== " + (top.Title ?? top.GetType().Name) + " ==" + (InBackground ? " (the app is in the background)" : ""));
 				if (!InBackground && top.ContentView != null) Walk(top.ContentView, top, false, lines, items);
 			}
-			foreach (var overlay in Overlays) RenderOverlay(overlay, lines, items);
+			foreach (var overlay in VisibleOverlays) RenderOverlay(overlay, lines, items);
 			if (FilePicker != null) lines.Add("-- the file picker is open: answer with \"pick PATH\"" + (FilePickerMultiple ? " (several: PATH;PATH)" : "") + " or \"back\"");
 			if (Camera != null) lines.Add("-- the camera is open: answer with \"photo PATH\" (an image file) or \"back\"");
 			lines.AddRange(Events.Select(e => "-- " + e));
@@ -198,7 +199,7 @@ namespace Android.App
 			if (items == null) { Screen(); items = _items; }
 			if (n < 1 || n > items.Count) { AddEvent($"{command} {n}: there is no item {n} on the screen"); return null; }
 			var item = items[n - 1];
-			if (item.Window != null && Overlays.Count > 0) { AddEvent($"{command} {n}: a dialog or menu is open over it"); return null; }
+			if (item.Window != null && VisibleOverlays.Count > 0) { AddEvent($"{command} {n}: a dialog or menu is open over it"); return null; }
 			return item;
 		}
 
@@ -263,7 +264,7 @@ namespace Android.App
 		{
 			if (FilePicker != null) { var picker = FilePicker; FilePicker = null; picker.TrySetResult(null); AddEvent("the file picker was closed"); return; }
 			if (Camera != null) { var camera = Camera; Camera = null; camera.TrySetResult(null); AddEvent("the camera was closed"); return; }
-			switch (Overlays.LastOrDefault())
+			switch (VisibleOverlays.LastOrDefault())
 			{
 				case Dialog d when d.Cancelable: d.Cancel(); return;
 				case Dialog: AddEvent("back: this dialog cannot be cancelled"); return;

@@ -123,6 +123,8 @@ namespace Android.App
 		public Activity TopActivity { get { lock (_stateLock) return _stack.LastOrDefault(); } }
 		/// <summary>Open dialogs and menus (Dialog, AlertDialog, PopupMenu, a spinner's list), bottom first.</summary>
 		public IReadOnlyList<object> Overlays { get { lock (_stateLock) return _overlays.ToList(); } }
+		/// <summary>The overlays in sight: one of an activity that another activity covers stays in its window, unseen, until it is on top again.</summary>
+		internal IReadOnlyList<object> VisibleOverlays { get { lock (_stateLock) return _overlays.Where(o => !(OwnerOf(o) is Activity a && a != _stack.LastOrDefault() && _stack.Contains(a))).ToList(); } }
 		/// <summary>What happened since the last command: toasts, copies, intents that left the app, errors.</summary>
 		public IReadOnlyList<string> Events { get { lock (_stateLock) return _events.ToList(); } }
 		/// <summary>Every exception the UI thread has thrown (as ToString), oldest first.</summary>
