@@ -80,7 +80,9 @@ namespace TELNORO.Mobile.Infrastructure.Synchronization
                         if (deleted == 0)
                         {
                             String filepath = Path.Combine(Context.GlobalEnvironment.DocumentCache, ((String)document["XPATH"])?.TrimStart('/')?.TrimStart('\\'));
-                            if (File.Exists(filepath))
+                            // A live document whose file is not in the cache has nothing to upload
+                            // and is left out.
+                            if (!File.Exists(filepath))
                                 continue;
                             // XPATH now holds the full local cache path, which is later opened for
                             // upload.
