@@ -48,9 +48,9 @@ namespace TELNORO.Mobile.Inspection
         }
 
         /// <summary>
-        /// Writes a defect as four inserts: defect, text, audit trail and report link. Returns zero
-        /// without touching the database when the report has no changes. The info argument is not
-        /// read here.
+        /// Writes a defect's four rows (defect, text, audit trail and report link) through
+        /// SaveDefects, which inserts or updates them, saves the documents and fills info. Returns
+        /// zero without touching the database when the report has no changes.
         /// </summary>
         public static Task<int> ExecuteDefectReportAsync(REPORT_EVENT_INFO info, REPORT_DEFECT_DETAIL report, DateTime datetime)
         {
@@ -160,16 +160,13 @@ namespace TELNORO.Mobile.Inspection
                 REC_REVDATE = datetime,
             };
 
-            // Inserts run one after another with no shared transaction in this code, so a failure
-            // partway leaves the earlier rows in place.
+            // The rows are written one after another with no shared transaction in this code, so
+            // a failure partway leaves the earlier rows in place.
             return Task.Run(() =>
             {
                 int rows_affected = 0;
 
-                rows_affected += TELNOROInsert(TELNORO_DEFECTS);
-                rows_affected += TELNOROInsert(TELNORO_DEFECTS_TEXT);
-                rows_affected += TELNOROInsert(TELNORO_DEFECTS_AUDITTRAIL);
-                rows_affected += TELNOROInsert(TELNORO_RPT_TRX);
+                rows_affected += new ReportEvent().SaveDefects(TELNORO_DEFECTS, TELNORO_DEFECTS_TEXT, TELNORO_DEFECTS_AUDITTRAIL, TELNORO_RPT_TRX, report, datetime, info);
 
                 return rows_affected;
             });

@@ -12,9 +12,10 @@ namespace TELNORO.Mobile.Inspection
     public partial class ReportEvent : Database
     {
         /// <summary>
-        /// Builds the four rows of an accident or near-miss report into info and returns 1; an
-        /// unchanged report returns 0 and leaves info untouched. Every row shares the same datetime
-        /// as creation, revision and replication stamp.
+        /// Builds the four rows of an accident or near-miss report into info and writes them with
+        /// the corrective actions, causes and documents; an unchanged report returns 0 and leaves
+        /// info untouched. Every row shares the same datetime as creation, revision and
+        /// replication stamp.
         /// </summary>
         public static Task<int> ExecuteAccidentNearMissReportAsync(REPORT_EVENT_INFO info, REPORT_AI_NA_DETAIL report, DateTime datetime)
         {
@@ -168,9 +169,12 @@ namespace TELNORO.Mobile.Inspection
                 REC_REVDATE = datetime,
             };
 
+            // The corrective actions are written (11's SaveAsync) before SaveDocumentAsync, which
+            // then finds them committed and only stamps the report's audit flags.
             return Task.Run(async () =>
             {
-                return 1;
+                return await new ReportEvent().SaveAsync(info.TELNORO_RPT_MAIN.REC_ID, report.INPUT_CORRECTIVE_ACTION ?? new List<CORRECTIVE_ACTION_DETAIL>(), 0, 0, datetime)
+                    + await SaveDocumentAsync(id, info.TELNORO_RPT_MAIN, info.TELNORO_RPT_EVENTDETAIL, info.TELNORO_RPT_EVENT, null, null, info.TELNORO_RPT_TRX, datetime, report, info);
             });
         }
 

@@ -42,8 +42,9 @@ namespace TELNORO.Mobile.Inspection
         }
 
         /// <summary>
-        /// Writes a claim as four inserts sharing one id: claim, text, audit trail and report link.
-        /// Returns zero with no writes when nothing changed. The info argument is not read here.
+        /// Writes a claim's four rows sharing one id (claim, text, audit trail and report link)
+        /// through SaveClaim, which inserts or updates them, saves the documents and fills info.
+        /// Returns zero with no writes when nothing changed.
         /// </summary>
         public static Task<int> ExecuteClaimReportAsync(REPORT_EVENT_INFO info, REPORT_CLAIM_DETAIL report, DateTime datetime)
         {
@@ -122,16 +123,13 @@ namespace TELNORO.Mobile.Inspection
                 REC_REVDATE = datetime,
             };
 
-            // Inserts are separate calls with no shared transaction here; a failure midway keeps
+            // The rows are separate calls with no shared transaction here; a failure midway keeps
             // the rows already written.
             return Task.Run(() =>
             {
                 int rows_affected = 0;
 
-                rows_affected += TELNOROInsert(TELNORO_CLAIMS);
-                rows_affected += TELNOROInsert(TELNORO_CLAIMS_TEXT);
-                rows_affected += TELNOROInsert(TELNORO_CLAIMS_AUDITTRAIL);
-                rows_affected += TELNOROInsert(TELNORO_RPT_TRX);
+                rows_affected += new ReportEvent().SaveClaim(TELNORO_CLAIMS, TELNORO_CLAIMS_TEXT, TELNORO_CLAIMS_AUDITTRAIL, TELNORO_RPT_TRX, report, datetime, info);
 
                 return rows_affected;
             });

@@ -36,9 +36,9 @@ namespace TELNORO.Mobile.Inspection
         }
 
         /// <summary>
-        /// Unlike defects and claims, there is no change check here, so every call inserts fresh
-        /// rows. The link row carries the location, which the finding row lacks. The info argument
-        /// is not read.
+        /// Unlike defects and claims, there is no change check here, so every call writes the rows
+        /// (SaveFinding inserts or updates them, saves the documents and fills info). The link row
+        /// carries the location, which the finding row lacks.
         /// </summary>
         public static Task<int> ExecuteFindingReportAsync(REPORT_EVENT_INFO info, REPORT_FINDING_DETAIL report, DateTime datetime)
         {
@@ -75,14 +75,13 @@ namespace TELNORO.Mobile.Inspection
                 REC_REVDATE = datetime,
             };
 
-            // The link row is inserted before the finding; there is no shared transaction, so a
-            // failure on the second insert leaves the link alone.
+            // There is no shared transaction, so a failure partway leaves the rows already
+            // written.
             return Task.Run(() =>
             {
                 int rows_affected = 0;
 
-                rows_affected += TELNOROInsert(TELNORO_RPT_TRX);
-                rows_affected += TELNOROInsert(TELNORO_FINDING);
+                rows_affected += new ReportEvent().SaveFinding(TELNORO_FINDING, TELNORO_RPT_TRX, report, datetime, info);
 
                 return rows_affected;
             });

@@ -29,7 +29,7 @@ namespace TELNORO.Mobile.Inspection
 		/// history, improvement actions and documents. A null id means a new report. Returns the
 		/// summed count of affected rows.
 		/// </summary>
-		public async Task<int> SaveAsync(TELNORO_RPT_MAIN TELNORO_RPT_MAIN, TELNORO_RPT_SUGGESTION TELNORO_RPT_SUGGESTION, TELNORO_RPT_SUGGESTION_REMARK TELNORO_RPT_SUGGESTION_REMARK, TELNORO_RPT_TRX TELNORO_RPT_TRX, REPORT_SFI_DETAIL report, string id, DateTime datetime)
+		public async Task<int> SaveAsync(TELNORO_RPT_MAIN TELNORO_RPT_MAIN, TELNORO_RPT_SUGGESTION TELNORO_RPT_SUGGESTION, TELNORO_RPT_SUGGESTION_REMARK TELNORO_RPT_SUGGESTION_REMARK, TELNORO_RPT_TRX TELNORO_RPT_TRX, REPORT_SFI_DETAIL report, string id, DateTime datetime, REPORT_EVENT_INFO info)
 		{
 			int result = 0;
 
@@ -137,7 +137,6 @@ namespace TELNORO.Mobile.Inspection
 			report.Commit();
 			result += DocumentManager.Save(report.DOCUMENT_MANAGER, datetime);
 
-			var info = new REPORT_EVENT_INFO();
 			info.RPT_REC = TELNORO_RPT_MAIN.REC_ID;
 			info.RPT_CATEGORY_ID = ReportEventId;
 			info.CATEGORY_ID = ReportSFIId;

@@ -26,10 +26,10 @@ namespace TELNORO.Mobile.Inspection.Models
         public List<IMPROVEMENT_ACTION_DETAIL> IMPROVEMENT_ACTION { get; set; }
         public List<IMPROVEMENT_ACTION_DETAIL> INPUT_IMPROVEMENT_ACTION { get; set; }
         /// <summary>
-        /// Unlike the NC report, this property has no initializer, so Revert and HasChanges need it
-        /// to be assigned first.
+        /// Starts empty, as on the NC report: GetSFIReportAsync reverts a loaded report and
+        /// appends its documents before anything assigns it.
         /// </summary>
-        public DocumentManager DOCUMENT_MANAGER { get; set; }
+        public DocumentManager DOCUMENT_MANAGER { get; set; } = new DocumentManager();
 
 
 
