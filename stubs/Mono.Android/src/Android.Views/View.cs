@@ -148,6 +148,8 @@ namespace Android.Views
 
 		protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
 		protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
+		/// <summary>As on Android, the view's scroll-change listener hears of it.</summary>
+		protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) => _scrollChange?.Invoke(this, new ScrollChangeEventArgs(this, l, t, oldl, oldt));
 
 		public interface IOnClickListener : IJavaObject { void OnClick(View v); }
 		public interface IOnLongClickListener : IJavaObject { bool OnLongClick(View v); }

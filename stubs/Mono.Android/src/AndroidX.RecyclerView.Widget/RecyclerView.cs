@@ -3,6 +3,8 @@
 // (OnCreateViewHolder, OnBindViewHolder) whose item view is a child of the recycler view. Setting
 // the adapter and each Notify* call schedule a layout pass on the UI thread, which makes, rebinds,
 // moves or removes the rows; holders are reused for their position when the view type matches.
+// A layout pass that changes the row in view (the one last scrolled to) or the number of rows tells
+// the scroll-change listeners, as Android does after such a layout.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +27,7 @@ namespace AndroidX.RecyclerView.Widget
 		readonly List<Action> _pending = new List<Action>();
 		readonly List<ItemDecoration> _decorations = new List<ItemDecoration>();
 		bool _layoutPosted, _invalid;
+		(int Position, int Count) _shown = (NoPosition, 0);
 		Adapter _adapter;
 		RecycledViewPool _pool;
 
@@ -55,8 +58,8 @@ namespace AndroidX.RecyclerView.Widget
 		public virtual void SetRecycledViewPool(RecycledViewPool pool) => _pool = pool;
 		public virtual void AddItemDecoration(ItemDecoration decor) => _decorations.Add(decor);
 		public virtual void RemoveItemDecorationAt(int index) => _decorations.RemoveAt(index);
-		public virtual void ScrollToPosition(int position) => ScrollPosition = position;
-		public virtual void SmoothScrollToPosition(int position) => ScrollPosition = position;
+		public virtual void ScrollToPosition(int position) { ScrollPosition = position; ScheduleLayout(); }
+		public virtual void SmoothScrollToPosition(int position) { ScrollPosition = position; ScheduleLayout(); }
 
 		/// <summary>Null for a position that has no row, or while the whole list waits to be rebound.</summary>
 		public virtual ViewHolder FindViewHolderForAdapterPosition(int position) =>
@@ -66,7 +69,8 @@ namespace AndroidX.RecyclerView.Widget
 			_holders.FirstOrDefault(h => h.ItemView == child)?.AdapterPosition ?? NoPosition;
 
 		internal void DataSetChanged() { _pending.Clear(); _invalid = true; ScheduleLayout(); }
-		internal void ItemRangeChanged(int start, int count) => Enqueue(() => { for (int i = start; i < start + count && i < _holders.Count; i++) Rebind(i); });
+		/// <summary>As on Android, positions that have no row (such as -1) are passed over.</summary>
+		internal void ItemRangeChanged(int start, int count) => Enqueue(() => { for (int i = Math.Max(0, start); i < start + count && i < _holders.Count; i++) Rebind(i); });
 		internal void ItemRangeInserted(int start, int count) => Enqueue(() =>
 		{
 			for (int i = 0; i < count; i++) _holders.Insert(Math.Min(start + i, _holders.Count), null);
@@ -119,6 +123,19 @@ namespace AndroidX.RecyclerView.Widget
 				changes.ForEach(change => change());
 			}
 			SyncChildren();
+			DispatchOnScrolled();
+		}
+
+		/// <summary>
+		/// As Android's dispatchOnScrolled(0, 0) after a layout that changed the rows in view (the
+		/// row scrolled to, or the number of rows): the scroll-change listeners hear of it.
+		/// </summary>
+		void DispatchOnScrolled()
+		{
+			var shown = _holders.Count == 0 ? (NoPosition, 0) : (Math.Min(Math.Max(0, ScrollPosition), _holders.Count - 1), _holders.Count);
+			if (shown == _shown) return;
+			_shown = shown;
+			OnScrollChanged(0, 0, 0, 0);
 		}
 
 		/// <summary>Binds position i, keeping its holder when the view type still matches.</summary>
