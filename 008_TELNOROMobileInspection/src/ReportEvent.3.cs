@@ -209,12 +209,76 @@ namespace TELNORO.Mobile.Inspection
                 REC_REVDATE = datetime
             };
 
-            // Written through the save piece (8's UpdateReportOnly): inserts for a new report,
-            // updates for an edited one, then history, immediate causes, documents and the
-            // summary in info.
+            // An edited report is written by the save piece (8's UpdateReportOnly). A new one's rows
+            // are inserted here, main row first, so every child's RPT_REC already has its parent
+            // when the child is written; then its history, and through the save piece its
+            // immediate causes, documents and the summary in info. The statements are separate, so
+            // a failure part way leaves the earlier rows in place.
             report.INFO = info;
 
-            return Task.Run(() => new ReportEvent().UpdateReportOnly(id, TELNORO_RPT_MAIN, TELNORO_RPT_EVENTDETAIL, TELNORO_RPT_EVENT, TELNORO_RPT_CARNC, TELNORO_RPT_VSLACTION, TELNORO_RPT_TRX, datetime, report));
+            return Task.Run(async () =>
+            {
+                int result = 0;
+
+                if (id != null)
+                    return await new ReportEvent().UpdateReportOnly(id, TELNORO_RPT_MAIN, TELNORO_RPT_EVENTDETAIL, TELNORO_RPT_EVENT, TELNORO_RPT_CARNC, TELNORO_RPT_VSLACTION, TELNORO_RPT_TRX, datetime, report);
+
+                result += TELNOROExecute(@"INSERT INTO TELNORO_RPT_MAIN (REC_ID, ITEM_CODE, DESCRIPTION, STATUS_CODE, VESSEL_ID, ORIGINAL, CONFIDENTIAL,   
+                        ETM, RESPONSIBLE, INVOLVE_CREW, INVOLVE_PERSONNEL, INVOLVE_PASSENGER, INVOLVE_VSLDAMAGE, INVOLVE_CARGODAMAGE, INVOLVE_THIRDPARTY,   
+                        INVOLVE_ENVDAMAGE, INVOLVE_COMMERCIAL, RPT_EVENTDATE, READY_CLOSE, REASSESSMENT_PERIOD, INITIATOR_NAME, INVOLVE_EXTENSION, INVOLVE_INTERNAL,   
+                        INVOLVE_EXTERNAL, NONCONFORMITY_CODE, INVOLVE_PNI, PNI_CODE, INVOLVE_MASTER, VSL_FOLLOWUP, OFF_FOLLOWUP, REC_REVDBID,   
+                        REC_REPLDATE, REC_DELETED, REC_CREATOR, REC_CREDATE, REC_REVISOR, REC_REVDATE) VALUES   
+                        (@REC_ID, @ITEM_CODE, @DESCRIPTION, @STATUS_CODE, @VESSEL_ID, @ORIGINAL, @CONFIDENTIAL, @ETM, @RESPONSIBLE, @INVOLVE_CREW, @INVOLVE_PERSONNEL,   
+                        @INVOLVE_PASSENGER, @INVOLVE_VSLDAMAGE, @INVOLVE_CARGODAMAGE, @INVOLVE_THIRDPARTY, @INVOLVE_ENVDAMAGE, @INVOLVE_COMMERCIAL,   
+                        @RPT_EVENTDATE, @READY_CLOSE, @REASSESSMENT_PERIOD, @INITIATOR_NAME, @INVOLVE_EXTENSION, @INVOLVE_INTERNAL, @INVOLVE_EXTERNAL,   
+                        @NONCONFORMITY_CODE, @INVOLVE_PNI, @PNI_CODE, @INVOLVE_MASTER, @VSL_FOLLOWUP, @OFF_FOLLOWUP, @REC_REVDBID, @REC_REPLDATE, @REC_DELETED,   
+                        @REC_CREATOR, @REC_CREDATE, @REC_REVISOR, @REC_REVDATE)", TELNORO_RPT_MAIN);
+
+                result += TELNOROExecute(@"INSERT INTO TELNORO_RPT_EVENTDETAIL (REC_ID, RPT_REC, DESCRIPTION, EVENT_DATE, LOCAL_TIME, GMT, MEDIA_COVERAGE, LOC_GEOGRAPHICAL, RISK_PROBABILITY_BAK,   
+                        RISK_PERSONNEL, RISK_ENVIRONMENT, RISK_PROPERTY, RISK_SERVICELOSS, LOC_ONBOARD, LOC_COMMENTS, OP_PERSONNEL_ACTIVITY, OP_VESSEL_OPERATION,   
+                        OP_LOAD_CONDITION, OP_COMMENTS, ENV_WIND_FORCE, ENV_WIND_DIRECTION, ENV_VISIBILITY, ENV_WEATHER, ENV_SEA, ENV_SEA_DIRECTION, ENV_CURRENT,   
+                        ENV_CURRENT_DIRECTION, ENV_FAIRWAY, ENV_EXT_COMMENTS, ENV_ILLUMINATION, ENV_CLIMATE, ENV_ACOUSTIC, ENV_PHYSICAL, ENV_WORK_COMMENTS,   
+                        COMMENTS, RISK_PROBABILITY, LOCATION, OCEAN_SEA_AREA, LATITUDE, LATITUDE_DIR, LONGITUDE, LONGITUDE_DIR, DEPARTURE_PORT, DEPARTURE_DATE,   
+                        DESTINATION_PORT, PORT, COUNTRY, BERTH, PILOTAGE_AREA, ANCHORAGE_AREA, COMMENT_TEMP, DESCRIPTION_TEMP, SEVERITY_CODE, OP_DEPARTMENT, FMEA_RATING,   
+                        REC_REVDBID, REC_REPLDATE, REC_DELETED, REC_CREATOR, REC_CREDATE, REC_REVISOR, REC_REVDATE) VALUES   
+                        (@REC_ID, @RPT_REC, @DESCRIPTION, @EVENT_DATE, @LOCAL_TIME, @GMT, @MEDIA_COVERAGE, @LOC_GEOGRAPHICAL, @RISK_PROBABILITY_BAK,   
+                        @RISK_PERSONNEL, @RISK_ENVIRONMENT, @RISK_PROPERTY, @RISK_SERVICELOSS, @LOC_ONBOARD, @LOC_COMMENTS, @OP_PERSONNEL_ACTIVITY, @OP_VESSEL_OPERATION,   
+                        @OP_LOAD_CONDITION, @OP_COMMENTS, @ENV_WIND_FORCE, @ENV_WIND_DIRECTION, @ENV_VISIBILITY, @ENV_WEATHER, @ENV_SEA, @ENV_SEA_DIRECTION, @ENV_CURRENT,   
+                        @ENV_CURRENT_DIRECTION, @ENV_FAIRWAY, @ENV_EXT_COMMENTS, @ENV_ILLUMINATION, @ENV_CLIMATE, @ENV_ACOUSTIC, @ENV_PHYSICAL, @ENV_WORK_COMMENTS,   
+                        @COMMENTS, @RISK_PROBABILITY, @LOCATION, @OCEAN_SEA_AREA, @LATITUDE, @LATITUDE_DIR, @LONGITUDE, @LONGITUDE_DIR, @DEPARTURE_PORT, @DEPARTURE_DATE,   
+                        @DESTINATION_PORT, @PORT, @COUNTRY, @BERTH, @PILOTAGE_AREA, @ANCHORAGE_AREA, @COMMENT_TEMP, @DESCRIPTION_TEMP, @SEVERITY_CODE, @OP_DEPARTMENT, @FMEA_RATING,   
+                        @REC_REVDBID, @REC_REPLDATE, @REC_DELETED, @REC_CREATOR, @REC_CREDATE, @REC_REVISOR, @REC_REVDATE)", TELNORO_RPT_EVENTDETAIL);
+
+                result += TELNOROExecute(@"INSERT INTO TELNORO_RPT_EVENT (REC_ID, RPT_REC, EVENT_CODE, REC_REVDBID, REC_REPLDATE, REC_DELETED,   
+                        REC_CREATOR, REC_CREDATE, REC_REVISOR, REC_REVDATE) VALUES   
+                        (@REC_ID, @RPT_REC, @EVENT_CODE, @REC_REVDBID, @REC_REPLDATE, @REC_DELETED,   
+                        @REC_CREATOR, @REC_CREDATE, @REC_REVISOR, @REC_REVDATE)", TELNORO_RPT_EVENT);
+
+                result += TELNOROExecute(@"INSERT INTO TELNORO_RPT_CARNC (REC_ID, RPT_REC, SEQ_NUMBER, DESCRIPTION, CATEGORY, STATUS_CODE, ISSUED_DATE,   
+                        COMPLETION_DUE_DATE, VSL_OFF_SPECIFIC, ISACTION_REQUIRE, RESOURCES, REC_REVDBID, REC_REPLDATE, REC_DELETED,   
+                        REC_CREATOR, REC_CREDATE, REC_REVISOR, REC_REVDATE) VALUES   
+                        (@REC_ID, @RPT_REC, @SEQ_NUMBER, @DESCRIPTION, @CATEGORY, @STATUS_CODE, @ISSUED_DATE, @COMPLETION_DUE_DATE, @VSL_OFF_SPECIFIC,   
+                        @ISACTION_REQUIRE, @RESOURCES, @REC_REVDBID, @REC_REPLDATE, @REC_DELETED, @REC_CREATOR, @REC_CREDATE,   
+                        @REC_REVISOR, @REC_REVDATE)", TELNORO_RPT_CARNC);
+
+                result += TELNOROExecute(@"INSERT INTO TELNORO_RPT_VSLACTION (REC_ID, RPT_REC, ACTION_TAKEN, INVOLVE_CAR, INVOLVE_OBSERVATION, COMPLETED,   
+                        REC_REVDBID, REC_REPLDATE, REC_DELETED, REC_CREATOR, REC_CREDATE, REC_REVISOR, REC_REVDATE) VALUES   
+                        (@REC_ID, @RPT_REC, @ACTION_TAKEN, @INVOLVE_CAR, @INVOLVE_OBSERVATION, @COMPLETED, @REC_REVDBID, @REC_REPLDATE, @REC_DELETED,   
+                        @REC_CREATOR, @REC_CREDATE, @REC_REVISOR, @REC_REVDATE)", TELNORO_RPT_VSLACTION);
+
+                result += TELNOROExecute(@"INSERT INTO TELNORO_RPT_TRX (REC_ID, RPT_REC, RPT_CATEGORY_ID, CATEGORY_ID, LOC_ID, TRANSFERRED, REC_REVDBID,   
+                        REC_REPLDATE, REC_DELETED, REC_CREATOR, REC_CREDATE, REC_REVISOR, REC_REVDATE) VALUES   
+                        (@REC_ID, @RPT_REC, @RPT_CATEGORY_ID, @CATEGORY_ID, @LOC_ID, @TRANSFERRED, @REC_REVDBID, @REC_REPLDATE, @REC_DELETED,   
+                        @REC_CREATOR, @REC_CREDATE, @REC_REVISOR, @REC_REVDATE)", TELNORO_RPT_TRX);
+
+
+                result += Report.InsertReportHistory(TELNORO_RPT_MAIN.REC_ID, "CREATED", datetime);
+                result += await new ReportEvent().UpdateReportOnly(TELNORO_RPT_MAIN.REC_ID, TELNORO_RPT_MAIN, TELNORO_RPT_EVENTDETAIL, TELNORO_RPT_EVENT, TELNORO_RPT_CARNC, TELNORO_RPT_VSLACTION, TELNORO_RPT_TRX, datetime, report);
+                info.REC_CREATOR_NAME = AppSetting.USER.NAME;
+                info.REC_CREDATE = datetime;
+
+                return result;
+            });
         }
 
         /// <summary>
@@ -441,15 +505,51 @@ namespace TELNORO.Mobile.Inspection
                 REC_REVDATE = datetime
             };
 
-            // Written through the save pieces: the improvement actions (11's SaveAsync), then
-            // the main row, suggestion, remark and TRX, history, documents and the summary (9's
-            // SaveAsync), which then finds the actions committed.
+            // An edited report is written by the save pieces: the improvement actions (11's
+            // SaveAsync), then the rows, documents and the summary in info (9's SaveAsync, which
+            // then finds the actions committed). A new one's rows are inserted here, parent first:
+            // main, then suggestion, then remark, then TRX; then its history, and the same pieces.
             return Task.Run(async () =>
             {
+                int result = 0;
                 var save = new ReportEvent();
 
-                return await save.SaveAsync(TELNORO_RPT_MAIN.REC_ID, report.INPUT_IMPROVEMENT_ACTION ?? new List<IMPROVEMENT_ACTION_DETAIL>(), datetime)
-                    + await save.SaveAsync(TELNORO_RPT_MAIN, TELNORO_RPT_SUGGESTION, TELNORO_RPT_SUGGESTION_REMARK, TELNORO_RPT_TRX, report, id, datetime, info);
+                if (id != null)
+                    return await save.SaveAsync(TELNORO_RPT_MAIN.REC_ID, report.INPUT_IMPROVEMENT_ACTION ?? new List<IMPROVEMENT_ACTION_DETAIL>(), datetime)
+                        + await save.SaveAsync(TELNORO_RPT_MAIN, TELNORO_RPT_SUGGESTION, TELNORO_RPT_SUGGESTION_REMARK, TELNORO_RPT_TRX, report, id, datetime, info);
+
+                result += TELNOROExecute(@"INSERT INTO TELNORO_RPT_MAIN (REC_ID, ITEM_CODE, DESCRIPTION, STATUS_CODE, VESSEL_ID, ORIGINAL, CONFIDENTIAL,   
+                        ETM, RESPONSIBLE, INVOLVE_CREW, INVOLVE_PERSONNEL, INVOLVE_PASSENGER, INVOLVE_VSLDAMAGE, INVOLVE_CARGODAMAGE, INVOLVE_THIRDPARTY,   
+                        INVOLVE_ENVDAMAGE, INVOLVE_COMMERCIAL, READY_CLOSE, REASSESSMENT_PERIOD, INITIATOR_NAME, INVOLVE_EXTENSION, INVOLVE_INTERNAL,   
+                        INVOLVE_EXTERNAL, COMPANY_CODE, EXTERNAL_DATE, NONCONFORMITY_CODE, INVOLVE_PNI, PNI_CODE, INVOLVE_MASTER, VSL_FOLLOWUP, OFF_FOLLOWUP, REC_REVDBID,   
+                        REC_REPLDATE, REC_DELETED, REC_CREATOR, REC_CREDATE, REC_REVISOR, REC_REVDATE) VALUES   
+                        (@REC_ID, @ITEM_CODE, @DESCRIPTION, @STATUS_CODE, @VESSEL_ID, @ORIGINAL, @CONFIDENTIAL, @ETM, @RESPONSIBLE, @INVOLVE_CREW, @INVOLVE_PERSONNEL,   
+                        @INVOLVE_PASSENGER, @INVOLVE_VSLDAMAGE, @INVOLVE_CARGODAMAGE, @INVOLVE_THIRDPARTY, @INVOLVE_ENVDAMAGE, @INVOLVE_COMMERCIAL,   
+                        @READY_CLOSE, @REASSESSMENT_PERIOD, @INITIATOR_NAME, @INVOLVE_EXTENSION, @INVOLVE_INTERNAL, @INVOLVE_EXTERNAL,   
+                        @COMPANY_CODE, @EXTERNAL_DATE, @NONCONFORMITY_CODE, @INVOLVE_PNI, @PNI_CODE, @INVOLVE_MASTER, @VSL_FOLLOWUP, @OFF_FOLLOWUP, @REC_REVDBID, @REC_REPLDATE, @REC_DELETED,   
+                        @REC_CREATOR, @REC_CREDATE, @REC_REVISOR, @REC_REVDATE)", TELNORO_RPT_MAIN);
+
+                result += TELNOROExecute(@"INSERT INTO TELNORO_RPT_SUGGESTION (REC_ID, RPT_REC, SEQ_NUMBER, SUGGEST_CODE, SUGGEST_DATE, INVOLVE_NC, 
+                        REC_REVDBID, REC_REPLDATE, REC_DELETED, REC_CREATOR, REC_CREDATE, REC_REVISOR, REC_REVDATE) VALUES 
+                        (@REC_ID, @RPT_REC, @SEQ_NUMBER, @SUGGEST_CODE, @SUGGEST_DATE, @INVOLVE_NC, 
+                        @REC_REVDBID, @REC_REPLDATE, @REC_DELETED, @REC_CREATOR, @REC_CREDATE, @REC_REVISOR, @REC_REVDATE)", TELNORO_RPT_SUGGESTION);
+
+                result += TELNOROExecute(@"INSERT INTO TELNORO_RPT_SUGGESTION_REMARK (REC_ID, SUGGEST_REC, COMMENTS, 
+                        REC_REVDBID, REC_REPLDATE, REC_DELETED, REC_CREATOR, REC_CREDATE, REC_REVISOR, REC_REVDATE) VALUES   
+                        (@REC_ID, @SUGGEST_REC, @COMMENTS, 
+                        @REC_REVDBID, @REC_REPLDATE, @REC_DELETED, @REC_CREATOR, @REC_CREDATE, @REC_REVISOR, @REC_REVDATE)", TELNORO_RPT_SUGGESTION_REMARK);
+
+                result += TELNOROExecute(@"INSERT INTO TELNORO_RPT_TRX (REC_ID, RPT_REC, RPT_CATEGORY_ID, CATEGORY_ID, TRANSFERRED, REC_REVDBID,   
+                        REC_REPLDATE, REC_DELETED, REC_CREATOR, REC_CREDATE, REC_REVISOR, REC_REVDATE) VALUES   
+                        (@REC_ID, @RPT_REC, @RPT_CATEGORY_ID, @CATEGORY_ID, @TRANSFERRED, @REC_REVDBID, @REC_REPLDATE, @REC_DELETED,   
+                        @REC_CREATOR, @REC_CREDATE, @REC_REVISOR, @REC_REVDATE)", TELNORO_RPT_TRX);
+
+                result += Report.InsertReportHistory(TELNORO_RPT_MAIN.REC_ID, "CREATED", datetime);
+                info.REC_CREATOR_NAME = AppSetting.USER.NAME;
+                info.REC_CREDATE = datetime;
+
+                return result + await save.SaveAsync(TELNORO_RPT_MAIN.REC_ID, report.INPUT_IMPROVEMENT_ACTION ?? new List<IMPROVEMENT_ACTION_DETAIL>(), datetime)
+                    + await save.SaveAsync(TELNORO_RPT_MAIN, TELNORO_RPT_SUGGESTION, TELNORO_RPT_SUGGESTION_REMARK, TELNORO_RPT_TRX, report, TELNORO_RPT_MAIN.REC_ID, datetime, info);
             });
         }
     }

@@ -117,9 +117,12 @@ namespace TELNORO.Mobile.Inspection.Utilities
             return Newtonsoft.Json.JsonConvert.SerializeObject(value);
         }
 
-        public static int TELNOROInsert<TSource>(TSource entity)
+        /// <summary>
+        /// Runs a statement whose parameters are the entity's columns by name (@COLUMN).
+        /// </summary>
+        public static int TELNOROExecute<TSource>(string query, TSource entity) where TSource : IBASSEntity
         {
-            return TELNOROExecute(ScriptPrepare(entity).ToInsertCommand());
+            return TELNOROExecute(new ScriptCommand(query, ScriptPrepare(entity).Select(x => new KeyValuePair<string, object>("@" + x.Name, x.Value))));
         }
 
         public static int TELNOROUpdate(DateTime? datetime, string table, string set_value, string where, params object[] args)
