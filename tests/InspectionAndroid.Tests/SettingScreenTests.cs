@@ -46,8 +46,6 @@ namespace InspectionAndroid.Tests
         static void OpenDatabaseScreen()
         {
             TestApp.StartApp();
-            // As on a new start: an earlier test's sign-in stays in AppSetting.
-            Configuration.ClearLoginCredential();
             Tap("Database");
             WaitFor("ship.db");
         }

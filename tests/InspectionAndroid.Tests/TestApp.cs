@@ -99,7 +99,9 @@ namespace InspectionAndroid.Tests
         {
             IUserDefault preferences = global::Platform.Environment.Android.UserDefault.Instance;
             preferences.SetString(nameof(AppSetting.DB_PATH), with_database ? CreateDatabase("ship.db", Path.Combine(DeviceHost.FilesRoot, "files", "Database")) : null);
-            preferences.SetString(nameof(AppSetting.USER.USERID), null);
+            // A new start: no one is signed in (an earlier test's sign-in stays in AppSetting).
+            AppSetting.USER_DEFAULT = preferences;
+            Configuration.ClearLoginCredential();
             TestScreen.Host.StartMainLauncher(typeof(InspectionAndroid.MainActivity).Assembly);
         }
 
