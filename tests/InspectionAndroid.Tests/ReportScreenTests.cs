@@ -56,11 +56,10 @@ namespace InspectionAndroid.Tests
 
         static void TypeField(string title, string text) => Host.Type(Line(title) + 1, text);
 
-        /// <summary>Audit R1 at Rotterdam, opened from the reports list on its checklist; its type includes NC, Obs and Def (INCL_* 1, as the code reads them).</summary>
+        /// <summary>Audit R1 at Rotterdam, opened from the reports list on its checklist.</summary>
         static void OpenChecklist()
         {
             TestApp.StartSignedIn();
-            Sql("UPDATE TELNORO_SYS_CODE SET INCL_NC = 1, INCL_OBS = 1, INCL_DEF = 1 WHERE REC_ID = 101");
             AddAudit("R1", "NLRTM", "Rotterdam");
             Tap("{f2c1} | Audit/Inspection");
             Tap("Rotterdam");

@@ -24,8 +24,8 @@ INSERT INTO TELNORO_SYS_SF_RPTTYPE (ITEM_CODE, SENT_STATUS, DESCRIPTION, DESCRIP
     (21, 'N', 'Accident/Incident', 'AI', 0), (22, 'N', 'Near Miss', 'NA', 0), (23, 'N', 'Non-Conformity', 'NC', 0),
     (25, 'N', 'Inspection', 'IA', 0), (26, 'N', 'Suggestion for Improvement', 'SFI', 0), (28, 'N', 'Audit', 'AU', 0);
 INSERT INTO TELNORO_SYS_CODE (REC_ID, SYSCODE, DESCRIPTION, TREE_LEVEL, SEQ_NO, DISABLE, SYSCODE_TYPE_INEXTERNAL, INCL_NC, INCL_OBS, INCL_DEF, REC_DELETED) VALUES
-    (101, 'E2.1', 'Internal ISM audit', 1, 1, 0, 1, -1, -1, -1, 0),
-    (102, 'E1.1', 'Port state inspection', 1, 1, 0, 2, -1, -1, -1, 0),
+    (101, 'E2.1', 'Internal ISM audit', 1, 1, 0, 1, 1, 1, 1, 0),
+    (102, 'E1.1', 'Port state inspection', 1, 1, 0, 2, 1, 1, 1, 0),
     (201, 'B22.1', 'Deck', 1, 1, 0, NULL, NULL, NULL, NULL, 0),
     (202, 'B22.2', 'Engine room', 1, 2, 0, NULL, NULL, NULL, NULL, 0);
 INSERT INTO TELNORO_REG_PORT (PORT_CODE, PORT_DESCRIPTION, REC_DELETED) VALUES ('NLRTM', 'Rotterdam', 0), ('SGSIN', 'Singapore', 0);
