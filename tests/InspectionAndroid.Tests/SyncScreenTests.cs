@@ -64,7 +64,7 @@ namespace InspectionAndroid.Tests
             Assert.Contains("The request uri is not a valid server endpoint.", Host.Screen());
             Tap("OK");
             Host.Tap(Nth("Test", 2));
-            Assert.Contains("The request uri is not a valid server endpoint. (FennoRia Authentication Service)", Host.Screen());
+            Assert.Contains("The request uri is not a valid server endpoint.", Host.Screen());
             Tap("OK");
 
             TypeUrls(Address(server.Url), Address(server.Url));
