@@ -213,12 +213,10 @@ namespace TELNORO.Mobile.Inspection
             AppSetting.DOCUMENT_CACHE_EXT.Add("Audio", aud_ext.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToArray(x => "." + x.ToLower()));
             AppSetting.DOCUMENT_CACHE_EXT.Add("Document", doc_ext?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToArray(x => "." + x.ToLower()) ?? new string[] { });
             AppSetting.DOCUMENT_CACHE_FILESIZE.Clear();
-            // Max followed by Min always gives MAX_FILE_LENGTH, so every type ends up at 100000000
-            // bytes whatever is configured.
-            AppSetting.DOCUMENT_CACHE_FILESIZE.Add("Image", Math.Min(Math.Max(1000 * pic_filesize, AppSetting.MAX_FILE_LENGTH), AppSetting.MAX_FILE_LENGTH));
-            AppSetting.DOCUMENT_CACHE_FILESIZE.Add("Video", Math.Min(Math.Max(1000 * vid_filesize, AppSetting.MAX_FILE_LENGTH), AppSetting.MAX_FILE_LENGTH));
-            AppSetting.DOCUMENT_CACHE_FILESIZE.Add("Audio", Math.Min(Math.Max(1000 * aud_filesize, AppSetting.MAX_FILE_LENGTH), AppSetting.MAX_FILE_LENGTH));
-            AppSetting.DOCUMENT_CACHE_FILESIZE.Add("Document", Math.Min(Math.Max(1000 * doc_filesize, AppSetting.MAX_FILE_LENGTH), AppSetting.MAX_FILE_LENGTH));
+            AppSetting.DOCUMENT_CACHE_FILESIZE.Add("Image", Math.Min(1000L * pic_filesize, AppSetting.MAX_FILE_LENGTH));
+            AppSetting.DOCUMENT_CACHE_FILESIZE.Add("Video", Math.Min(1000L * vid_filesize, AppSetting.MAX_FILE_LENGTH));
+            AppSetting.DOCUMENT_CACHE_FILESIZE.Add("Audio", Math.Min(1000L * aud_filesize, AppSetting.MAX_FILE_LENGTH));
+            AppSetting.DOCUMENT_CACHE_FILESIZE.Add("Document", Math.Min(1000L * doc_filesize, AppSetting.MAX_FILE_LENGTH));
 
             AppSetting.HIDE_RATING = !show_rating;
 

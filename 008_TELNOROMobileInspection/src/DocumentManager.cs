@@ -359,7 +359,7 @@ namespace TELNORO.Mobile.Inspection
                 {
                     if (length > AppSetting.DOCUMENT_CACHE_FILESIZE[format.Key])
                     {
-                        throw new IOException($"File length limit exceeded ({length} > {MAX_FILE_LENGTH})");
+                        throw new IOException($"File length limit exceeded ({length} > {AppSetting.DOCUMENT_CACHE_FILESIZE[format.Key]})");
                     }
                     break;
                 }

@@ -437,7 +437,8 @@ namespace InspectionAndroid.Tests
             NewFinding();
             Fill("Description", "Corroded pipe");
             string big = Path.Combine(Directory.CreateTempSubdirectory().FullName, "log.txt");
-            using (FileStream file = File.Create(big)) file.SetLength(AppSetting.MAX_FILE_LENGTH + 1);
+            // The test rows configure INSAPP_DOC_FILESIZE as 5000 kilobytes.
+            using (FileStream file = File.Create(big)) file.SetLength(5000000 + 1);
 
             Host.Tap(Below("Description", "{f0c6}"));
             Host.Pick(TextFile("archive.zip", "PK"));
@@ -445,12 +446,15 @@ namespace InspectionAndroid.Tests
             Tap("OK");
             Host.Tap(Below("Description", "{f0c6}"));
             Host.Pick(big);
-            Assert.Contains($"File length limit exceeded ({AppSetting.MAX_FILE_LENGTH + 1} > {AppSetting.MAX_FILE_LENGTH})", Host.Screen());
+            Assert.Contains("File length limit exceeded (5000001 > 5000000)", Host.Screen());
             Tap("OK");
+            using (FileStream file = File.OpenWrite(big)) file.SetLength(5000000);
+            Host.Tap(Below("Description", "{f0c6}"));
+            Host.Pick(big);
             Tap("Create");
 
             File.Delete(big);
-            Assert.Empty(Documents());
+            Assert.Equal(5000000, new FileInfo(CachedFile(Documents().Single())).Length);
         }
 
         [Fact]
