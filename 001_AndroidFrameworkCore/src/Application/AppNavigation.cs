@@ -41,7 +41,7 @@ namespace Android.Framework.Core.Application
         public static AppController InstantiateController<TActivity>()
            where TActivity : Activity
         {
-            return InstantiateController<AppController, TActivity>(new AppController());
+            return InstantiateController<TActivity>(new AppController());
         }
 
         /// <summary>
@@ -427,7 +427,7 @@ namespace Android.Framework.Core.Application
             public static AppController InstantiateController<TActivity>()
                where TActivity : Activity
             {
-                return AppNavigation.InstantiateController<AppController, TActivity>(new AppController());
+                return AppNavigation.InstantiateController<TActivity>(new AppController());
             }
 
             public static AppController InstantiateController<TActivity>(AppController controller)
@@ -493,7 +493,7 @@ namespace Android.Framework.Core.Application
             internal static bool StartActivity<TActivity>(Activity activity, AppController controller, Intent intent)
                 where TActivity : Activity
             {
-                return PrepareNavigate(Cast(activity).Activity, InstantiateController<AppController, TActivity>(controller), intent);
+                return PrepareNavigate(Cast(activity).Activity, InstantiateController<TActivity>(controller), intent);
             }
 
             /// <summary>
@@ -619,6 +619,8 @@ namespace Android.Framework.Core.Application
 
             private static bool PrepareNavigate(Activity activity, AppController controller, Intent intent)
             {
+                var isPresenterMarked = false;
+
                 try
                 {
                     // A controller already bound to an activity cannot be presented again.
@@ -631,6 +633,7 @@ namespace Android.Framework.Core.Application
                     // Marks the presenter busy before starting so a second navigation call returns
                     // false.
                     activity.Intent.PutExtra(PresentedAppControllerIdIntentKey, controller.AppControllerId);
+                    isPresenterMarked = true;
 
                     var activityType = RetrieveActivityFromController(controller);
 
@@ -645,6 +648,9 @@ namespace Android.Framework.Core.Application
                 }
                 catch (System.Exception e)
                 {
+                    if (isPresenterMarked)
+                        activity.Intent.RemoveExtra(PresentedAppControllerIdIntentKey);
+
                     AndroidUtilities.SetPropertyValue("PresentingAppController", controller, null);
                     AppControllerCache.Remove(controller);
                     throw e;
