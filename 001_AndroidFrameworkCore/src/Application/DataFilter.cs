@@ -71,7 +71,7 @@ namespace Android.Framework.Core.Application
             try
             {
                 _IsRunning = true;
-                _SearchText = constraint.ToString();
+                _SearchText = constraint?.ToString();
                 OnPublishResult?.Invoke(constraint, OnPerformFilterDelegate?.Invoke(constraint));
                 // Any exception from either delegate is swallowed, and IsRunning is still reset.
                 constraint?.Dispose();
