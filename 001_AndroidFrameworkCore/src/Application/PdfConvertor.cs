@@ -62,7 +62,7 @@ namespace Android.Framework.Core.Application {
 				layout.LayoutFinished += (info, changed) => {
 					CatchErrorDelegate(token, () => {
 						adapter.OnWrite(new PageRange[] { PageRange.AllPages },
-							ParcelFileDescriptor.Open(new File(output), ParcelFileMode.ReadWrite),
+							ParcelFileDescriptor.Open(new File(output), ParcelFileMode.ReadWrite | ParcelFileMode.Truncate),
 							new CancellationSignal(), write);
 					}, ref ex);
 				};

@@ -35,7 +35,7 @@ namespace Android.OS
 		public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(Android.App.DeviceHost.Folder("sdcard"));
 	}
 
-	public enum ParcelFileMode { ReadOnly = 0x10000000, WriteOnly = 0x20000000, ReadWrite = 0x30000000 }
+	public enum ParcelFileMode { ReadOnly = 0x10000000, WriteOnly = 0x20000000, ReadWrite = 0x30000000, Truncate = 0x04000000 }
 
 	public sealed class ParcelFileDescriptor : Java.Lang.Object
 	{
