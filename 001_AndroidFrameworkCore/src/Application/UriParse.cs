@@ -85,8 +85,12 @@ namespace Android.Framework.Core.Application {
 						contentUri = MediaStore.Audio.Media.ExternalContentUri;
 					}
 
-					// For types other than image, video or audio, contentUri stays null when
-					// passed to the query.
+					// For types other than image, video or audio, contentUri stays null and no
+					// query is made.
+					if (contentUri == null) {
+						return null;
+					}
+
 					return GetDataColumn(context, contentUri, "_id=?", new string[] { docId[1] });
 				}
 
@@ -197,10 +201,11 @@ namespace Android.Framework.Core.Application {
 					// Reads in chunks of 1,000,000 bytes.
 					var buffer = new byte[1000000];
 
-					do {
-						int readCount = output_stream.Read(buffer, 0, 1000000);
+					int readCount;
+
+					while ((readCount = output_stream.Read(buffer, 0, 1000000)) > 0) {
 						file_stream.Write(buffer, 0, readCount);
-					} while (file_stream.Position < output_stream.Length);
+					}
 				}
 			}
 
@@ -247,10 +252,11 @@ namespace Android.Framework.Core.Application {
 
 						var bytes = new byte[buffer];
 
-						do {
-							int count = output_stream.Read(bytes, 0, buffer);
+						int count;
+
+						while ((count = output_stream.Read(bytes, 0, buffer)) > 0) {
 							file_stream.Write(bytes, 0, count);
-						} while (file_stream.Position < output_stream.Length);
+						}
 
 						action();
 					}
