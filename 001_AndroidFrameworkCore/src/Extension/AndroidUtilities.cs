@@ -115,10 +115,24 @@ namespace Android.Framework.Core.Extension
         /// <returns>The result from method based on said generic type param</returns>
         public static TSource RunOnUiThread<TSource>(this Activity activity, Func<TSource> action)
         {
-            // RunOnUiThread posts the call when not already on the UI thread, so from a background
-            // thread this can return default before action has run.
+            // RunOnUiThread posts the call when not already on the UI thread, so a background
+            // caller waits here until action has run.
             TSource result = default(TSource);
-            activity.RunOnUiThread(() => result = action());
+            using (var done = new System.Threading.ManualResetEventSlim(false))
+            {
+                activity.RunOnUiThread(() =>
+                {
+                    try
+                    {
+                        result = action();
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                });
+                done.Wait();
+            }
             return result;
         }
 
