@@ -291,7 +291,7 @@ namespace Android.Framework.Core.UIKit {
 		AccessWifiState,
 		[System.ComponentModel.DescriptionAttribute("android.permission.ACCOUNT_MANAGER")]
 		AccountManager,
-		[System.ComponentModel.DescriptionAttribute("android.permission-group.ACTIVITY_RECOGNITION")]
+		[System.ComponentModel.DescriptionAttribute("android.permission.ACTIVITY_RECOGNITION")]
 		ActivityRecognition,
 		[System.ComponentModel.DescriptionAttribute("com.android.voicemail.permission.ADD_VOICEMAIL")]
 		AddVoicemail,
