@@ -37,11 +37,15 @@ namespace Android.Framework.Core.UIKit
             MeasureMaximum(MaximumHeight, heightMeasureSpec));
 
         /// <summary>
-        /// Caps a measure spec at the given size and keeps its original mode.
+        /// Caps a measure spec at the given size and keeps its original mode, except that an
+        /// unspecified spec becomes an at-most spec.
         /// </summary>
         private int MeasureMaximum(int? maximum_size, int actual_size) {
             if (!maximum_size.HasValue)
                 return actual_size;
+
+            if (MeasureSpec.GetMode(actual_size) == MeasureSpecMode.Unspecified)
+                return MeasureSpec.MakeMeasureSpec(maximum_size.Value, MeasureSpecMode.AtMost);
 
             // Reusing the incoming mode keeps an EXACTLY spec exact, so the cap only shrinks the
             // allowed size.
