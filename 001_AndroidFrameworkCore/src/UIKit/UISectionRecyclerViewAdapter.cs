@@ -190,7 +190,7 @@ namespace Android.Framework.Core.UIKit
 
                     _List.RemoveRange(inx3, -difference);
 
-                    NotifyItemRangeChanged(index + (ignore ? 1 : 0), -difference);
+                    NotifyItemRangeChanged(index + (ignore ? 1 : 0), count);
 
                     NotifyItemRangeRemoved(inx3, -difference);
                 }
