@@ -159,7 +159,7 @@ namespace TELNORO.Common.Encryption
 
 				for (int i = 0; i < bArryInput.Length; i++)
 				{
-					int addedValue = Convert.ToInt16(bArryInput[i]) + iKeyLen;
+					int addedValue = (Convert.ToInt16(bArryInput[i]) + iKeyLen) % 128;
 					bArryOutput[i] = Convert.ToByte(addedValue);
 				}
 
@@ -193,7 +193,7 @@ namespace TELNORO.Common.Encryption
 
 					for (int i = 2; i < bArryStore.Length; i++)
 					{
-						int minusValue = Convert.ToInt16(bArryStore[i]) - transIndex;
+						int minusValue = (Convert.ToInt16(bArryStore[i]) - transIndex + 128) % 128;
 						finalOutPut[i - 2] = Convert.ToByte(minusValue);
 					}
 				}
