@@ -91,7 +91,7 @@ namespace TELNORO.Common.Utilities.Exception
         public static HttpRequestException CreateDefault(HttpWebResponse response)
         {
             string message = null;
-            string content_type = response.ContentType?.ToLower();
+            string content_type = response.ContentType?.Split(';')[0].Trim().ToLower();
             // When the body is too large it is neither read nor parsed, so the message falls back
             // to the status description.
             bool content_limit = response.ContentLength > ContentMaxLength;
