@@ -125,7 +125,7 @@ namespace TELNORO.Common.Utilities.Extension
         public static bool TryCreateHttpUri(this string val, UriKind uri_kind, out Uri result)
         {
             // The scheme check makes relative URIs fail whenever one is produced.
-            var success = Uri.TryCreate(val, uri_kind, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
+            var success = Uri.TryCreate(val, uri_kind, out Uri uri) && uri.IsAbsoluteUri && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
 
             result = success ? uri : null;
 
