@@ -70,6 +70,8 @@ namespace InspectionAndroid.Tests
             filter.OnPerformFilter += (s, e) => ((string)e.Constraint).ToUpper();
             filter.OnPublishResult += (s, e) => published.TrySetResult(e);
 
+            filter.InvokeFilterWithInterval("port", null);
+            await Task.Delay(300);
             filter.InvokeFilterWithInterval("port", "rotterdam");
             GroupFilterEventArgs<string> result = await published.Task.WaitAsync(TimeSpan.FromSeconds(5));
 

@@ -105,7 +105,18 @@ namespace TELNORO.Common.Utilities.Service
 
             // The filter runs on the thread pool. The await then resumes on the captured context,
             // so the result is published there.
-            object _result = await Task.Run(() => OnPerformFilter?.Invoke(this, new DataFilterEventArgs(constraint)));
+            object _result;
+            try
+            {
+                _result = await Task.Run(() => OnPerformFilter?.Invoke(this, new DataFilterEventArgs(constraint)));
+            }
+            catch (System.Exception)
+            {
+                // A failed run publishes nothing, and the request that is waiting still runs.
+                _TaskStatus = TaskStatus.RanToCompletion;
+                TaskAssign();
+                return;
+            }
 
             OnTaskCompleted(constraint, _result);
         }

@@ -129,7 +129,18 @@ namespace TELNORO.Common.Utilities.Service
 
             // The filter runs on the thread pool. The await then resumes on the captured context,
             // so the result is published there.
-            object _result = await Task.Run(() => OnPerformFilter?.Invoke(this, new GroupFilterEventArgs<TKey>(key, constraint)));
+            object _result;
+            try
+            {
+                _result = await Task.Run(() => OnPerformFilter?.Invoke(this, new GroupFilterEventArgs<TKey>(key, constraint)));
+            }
+            catch (System.Exception)
+            {
+                // A failed run publishes nothing, and the requests that are waiting still run.
+                _TaskStatus = TaskStatus.RanToCompletion;
+                TaskAssign();
+                return;
+            }
 
             OnTaskCompleted(key, constraint, _result);
         }
