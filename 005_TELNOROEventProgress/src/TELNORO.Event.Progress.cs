@@ -27,7 +27,7 @@ namespace TELNORO.Event.Progress
         /// </summary>
         public double SpeedToMbps => Math.Round(Speed / 125e3, 2);
         public TimeSpan TimeTaken => DateTime.Now.Subtract(Start);
-        public TimeSpan TimeEstimate => TimeSpan.FromSeconds((Length - Position) / Speed);
+        public TimeSpan TimeEstimate => Speed == 0 ? (Position >= Length ? TimeSpan.Zero : TimeSpan.MaxValue) : TimeSpan.FromSeconds((Length - Position) / Speed);
 
         private protected long _Position;
         private protected long _Speed;
