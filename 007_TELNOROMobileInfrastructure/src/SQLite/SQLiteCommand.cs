@@ -150,10 +150,11 @@ namespace TELNORO.Mobile.Infrastructure.SQLite
 
                             Type target;
 
-                            // Null and blob columns fall through to object.
+                            // Blob columns are read as byte arrays; null columns fall through to object.
                             if (type == SQLite3.ColType.Text) target = textType;
                             else if (type == SQLite3.ColType.Integer) target = intType;
                             else if (type == SQLite3.ColType.Float) target = floatType;
+                            else if (type == SQLite3.ColType.Blob) target = typeof(byte[]);
                             else target = objectType;
 
                             var result = ReadCol(stmt, column, type, target);
