@@ -56,15 +56,15 @@ namespace TELNORO.Mobile.Infrastructure.SQLite
         {
             _IsDisposed = true;
 
-            // After commit or rollback there is no open transaction, so disposing does nothing.
-            if (!Connection.IsInTransaction)
+            // After commit or rollback there is no open transaction, or a later one that belongs to
+            // another wrapper, so disposing does nothing.
+            if (!Connection.IsInTransaction || Connection._Transaction != this)
             {
                 return;
             }
 
-            // When still in a transaction, a new savepoint is created and released at once; the
-            // outer transaction stays open.
-            Connection.Release(Connection.SaveTransactionPoint());
+            // When still in a transaction, the pending work is rolled back.
+            Connection.Rollback();
         }
 
         public ValueTask DisposeAsync()
