@@ -56,7 +56,7 @@ namespace TELNORO.Mobile.Infrastructure.Synchronization
         {
             IHttpClient http = Context.Allocator.Get<IHttpClient>("Http");
             IDbConnection connection = Context.Allocator.Get<IDbConnection>("Db");
-            Uri uri = new Uri(System.IO.Path.Combine(Context.GlobalEnvironment.BaseUrl, this._RequestUri));
+            Uri uri = new Uri(Context.GlobalEnvironment.BaseUrl.TrimEnd('/') + "/" + this._RequestUri.TrimStart('/'));
             DateTime last_sync_date = Context.GlobalEnvironment.LastSyncDate;
             // Documents revised since the last sync, oldest first by creation date, so earlier
             // documents are handled first.

@@ -90,8 +90,8 @@ namespace TELNORO.Mobile.Infrastructure.Synchronization
         public override async Task ExecuteAsync()
         {
             IHttpClient http = Context.Allocator.Get<IHttpClient>("Http");
-            // Path.Combine joins the base URL and the relative URI.
-            string uri = Path.Combine(Context.GlobalEnvironment.BaseUrl, _RequestUri);
+            // Joins the base URL and the relative URI with a single forward slash.
+            string uri = Context.GlobalEnvironment.BaseUrl.TrimEnd('/') + "/" + _RequestUri.TrimStart('/');
 
             IDbConnection connection = Context.Allocator.Get<IDbConnection>("Db");
 
