@@ -73,9 +73,8 @@ namespace TELNORO.Mobile.Inspection
             {
                 if (document.PATH.IsNullOrWhiteSpace())
                 {
-                    // Stops at the first entry without a path, so it and every later entry are
-                    // left out, not only that one.
-                    return;
+                    // An entry without a path is skipped; later entries are still added.
+                    continue;
                 }
                 if (HashCodeEnabled)
                 {
@@ -244,7 +243,7 @@ namespace TELNORO.Mobile.Inspection
                     var extension = Path.GetExtension(process.PATH);
                     var directory = Path.GetDirectoryName(process.PATH);
                     var common_commit_dir = Guid.NewGuid().ToString().ToUpper();
-                    if (process.EXPECTED_NEW_FILENAME != null)
+                    if (!Path.GetDirectoryName(process.EXPECTED_NEW_FILENAME).IsNullOrWhiteSpace())
                     {
                         Directory.CreateDirectory(AppSetting.DOCUMENT_CACHE_DIRECTORY.PathCombine(common_commit_dir));
                         common_commit_dir = common_commit_dir.PathCombine(Path.GetDirectoryName(process.EXPECTED_NEW_FILENAME));
@@ -252,8 +251,8 @@ namespace TELNORO.Mobile.Inspection
                     var commit_dir = AppSetting.DOCUMENT_CACHE_DIRECTORY.PathCombine(common_commit_dir);
                     // The whole staging folder, including its Thumbnails subfolder, moves into the
                     // cache, so BindValue can find the thumbnails next to the committed file. With
-                    // an expected filename, the GUID folder is created first so the nested
-                    // target's parent exists before the move.
+                    // an expected filename that has a folder part, the GUID folder is created
+                    // first so the nested target's parent exists before the move.
                     Directory.Move(directory, commit_dir);
                     // The expected name gives only the stem; the staged file's extension is kept,
                     // because image staging may have changed it to .jpg or .png.
