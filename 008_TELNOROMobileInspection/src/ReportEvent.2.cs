@@ -27,9 +27,8 @@ namespace TELNORO.Mobile.Inspection
             // reused so the rebuilt rows stay tied to the same report.
             var id = report.RPT_REC;
 
-            // Item code is 21 when the category is ReportAIId and 22 for any other category. Most
-            // flags are fixed at 0 here, and INVOLVE_MASTER takes rows_affected, which is -1 at
-            // this point.
+            // Item code is 21 when the category is ReportAIId and 22 for any other category. The
+            // flags are fixed at 0 here.
             info.TELNORO_RPT_MAIN = new TELNORO_RPT_MAIN
             {
                 REC_ID = id ?? NewId(),
@@ -59,7 +58,7 @@ namespace TELNORO.Mobile.Inspection
                 NONCONFORMITY_CODE = 0,
                 INVOLVE_PNI = 0,
                 PNI_CODE = "0",
-                INVOLVE_MASTER = rows_affected,
+                INVOLVE_MASTER = 0,
                 VSL_FOLLOWUP = 0,
                 OFF_FOLLOWUP = 0,
                 REC_REVDBID = AppSetting.DB_ID,
