@@ -43,10 +43,10 @@ namespace TELNORO.Mobile.Inspection
                 var type = 446; //446 - Immediate Cause
                 var rows_affected = 0;
 
-                // Reuses the first non-deleted cause header of the report whatever its type. A new
+                // Reuses the first non-deleted immediate cause header of the report. A new
                 // header is created only when none exists, so every item below has a parent
                 // CAUSE_REC.
-                var cause_id = Database.TELNOROFirstOrDefault<TELNORO_RPT_CAUSE>("SELECT REC_ID FROM TELNORO_RPT_CAUSE WHERE REC_DELETED = 0 AND RPT_REC = @P0 LIMIT 1", new object[] { rpt_id })?.REC_ID;
+                var cause_id = Database.TELNOROFirstOrDefault<TELNORO_RPT_CAUSE>("SELECT REC_ID FROM TELNORO_RPT_CAUSE WHERE REC_DELETED = 0 AND RPT_REC = @P0 AND CAUSE_TYPE = @P1 LIMIT 1", new object[] { rpt_id, type })?.REC_ID;
                 if (cause_id == null)
                 {
                     var i = new TELNORO_RPT_CAUSE
