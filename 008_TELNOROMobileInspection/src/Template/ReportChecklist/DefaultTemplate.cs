@@ -686,10 +686,9 @@ namespace TELNORO.Mobile.Inspection.Template.ReportChecklist
             // path, so no merge is needed.
             if (result.Count == 1) return result[0];
 
-            // This is the same path the header PDF was written to. The header stream is opened
-            // before File.Create runs on this path, so a change to that order, or to the file
-            // sharing, could make the merge fail or lose the header.
-            var output_path = DocumentManager.GetFilePath(fname);
+            // The merge is written to a temporary file first, because the header PDF is still open
+            // at the final path. Once all parts are closed, the merged file is copied over it.
+            var output_path = DocumentManager.GetTempPath(".pdf");
             using (var streams = new DisposableList(result.Select(x => File.OpenRead(x))))
             using (var output = File.Create(output_path))
             using (var document = new PdfDocument())
@@ -697,8 +696,10 @@ namespace TELNORO.Mobile.Inspection.Template.ReportChecklist
                 // The parts are merged in list order: header first, then items, then the appendix.
                 PdfDocumentBase.Merge(document, streams.ToArray());
                 document.Save(output);
-                return output_path;
             }
+            var final_path = DocumentManager.GetFilePath(fname);
+            File.Copy(output_path, final_path, true);
+            return final_path;
         }
 
         /// <summary>
