@@ -150,7 +150,7 @@ namespace TELNORO.Style.Android.Form.Style
 
             public virtual Action<int> ThirdViewButtonClickedHandler { get; set; }
 
-            public override bool Enabled { get => _SubmitButton.Enabled; set => _SubmitButton.Enabled = value; }
+            public override bool Enabled { get => _SubmitButton.Enabled; set { _SubmitButton.Enabled = value; _TripleButtons.FirstView.Enabled = value; _TripleButtons.SecondView.Enabled = value; _TripleButtons.ThirdView.Enabled = value; } }
 
             public static readonly int ItemSpacingX = AndroidUtilities.ToDp(10);
 
