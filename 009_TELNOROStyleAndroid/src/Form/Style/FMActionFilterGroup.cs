@@ -195,7 +195,7 @@ namespace TELNORO.Style.Android.Form.Style
             /// Must be set before InitLayout runs: the spinner adapter is built over this list, and
             /// OnItemSelected indexes into it.
             /// </summary>
-            public List<string> SortByrArray { get; set; }
+            public List<string> SortByrArray { get; set; } = new List<string>();
 
             #region Virtual Indexers, Properties and Delegates
 
@@ -340,7 +340,7 @@ namespace TELNORO.Style.Android.Form.Style
                 _InputRV.Id = 0x00_00_00_6D;
 
                 _TitleLabel.SetHeightWrapContent(0).LeftToLeft(_ContentContainer)
-                    .TopToTop(_ContentContainer).RightToLeft(_ContentContainer);
+                    .TopToTop(_ContentContainer).RightToRight(_ContentContainer);
                 _TitleLabel.SetMarginRight(ItemSpacingX);
 
 
