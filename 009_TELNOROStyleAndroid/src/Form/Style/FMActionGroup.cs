@@ -166,10 +166,12 @@ namespace TELNORO.Style.Android.Form.Style
             // not found, IndexOf returns -1 and RemoveAt throws.
             var index = _List.IndexOf(item);
 
-            // Unlike Add, removal raises no view change here, so the group holder's Count is
-            // refreshed only by whatever reacts to _Collection's own change notification.
+            // Like Add, removal raises a view change, so the group holder is rebound with the new
+            // Count.
             _List.RemoveAt(index);
             _Collection.RemoveAt(index);
+
+            InvokeViewChanged(FormAction.System, $"Remove", item);
         }
 
         public virtual void Reset(object item)
@@ -228,10 +230,10 @@ namespace TELNORO.Style.Android.Form.Style
                 InvokeValueChanged(FormAction.Input, "Add", holder);
             };
 
-            holder.GetItemViewTypeDelegate = (p) => 0x3C;
-            // Every row reports view type 0x3C through GetItemViewTypeDelegate, while FMActionData
-            // reports 0x3D, so this lookup finds a match only when some entry's ViewTypeId equals
-            // the type passed in; with no match, or with an empty collection, First throws.
+            holder.GetItemViewTypeDelegate = (p) => _Collection[p].ViewTypeId;
+            // Every row reports its own entry's ViewTypeId through GetItemViewTypeDelegate, so this
+            // lookup finds a match only when some entry's ViewTypeId equals the type passed in;
+            // with no match, or with an empty collection, First throws.
             holder.OnCreateViewHolderDelegate = (v, t) => _Collection.First(x => x.ViewTypeId == t).OnCreateViewHolder(form_view, t);
             holder.OnViewHolderBindingDelegate = UIInputGroupViewHolder_OnViewHolderBindingDelegate;
 
@@ -255,6 +257,11 @@ namespace TELNORO.Style.Android.Form.Style
             else if (context == $"{nameof(Enabled)}")
             {
                 holder.Enabled = Enabled;
+            }
+            else if (context == $"Add" || context == $"Remove" || context == $"List")
+            {
+                // The row height is set when it is bound, so a new entry count needs a rebind.
+                return true;
             }
 
             return false;
@@ -522,6 +529,10 @@ namespace TELNORO.Style.Android.Form.Style
                 {
                     InvokeViewChanged(FormAction.System, "Click");
                 };
+                holder.DeleteClickHandler = (p) =>
+                {
+                    RemoveFromParent();
+                };
 
                 // A missing value is shown as "-" so that no label collapses to zero height.
                 holder.DescriptionText = Description ?? "-";
@@ -675,8 +686,8 @@ namespace TELNORO.Style.Android.Form.Style
                 protected override void InitEvent()
                 {
                     ItemView.Click += (s, e) => { if (AdapterPosition != RecyclerView.NoPosition) { ItemClickHandler?.Invoke(AdapterPosition); } };
-                    // Deletion is only forwarded to DeleteClickHandler, which the row binding here
-                    // never assigns, so nothing runs unless it is set elsewhere.
+                    // Deletion is only forwarded to DeleteClickHandler, which the row binding
+                    // assigns.
                     _DeleteBtn.Click += (s, e) => { if(AdapterPosition != RecyclerView.NoPosition) { DeleteClickHandler?.Invoke(AdapterPosition); } };
                 }
 
