@@ -77,6 +77,9 @@ namespace TELNORO.Style.Android.Form.Style
                     _DescriptionLabel.Enabled = ItemView.Enabled;
                     _CommentsEditText.Enabled = ItemView.Enabled;
                     _toggleBtn.Enabled = ItemView.Enabled;
+                    _CameraBtn.Enabled = ItemView.Enabled;
+                    _BrowseBtn.Enabled = ItemView.Enabled;
+                    _DeleteBtn.Enabled = ItemView.Enabled;
                 }
             }
             public virtual bool IsExpanded
@@ -599,12 +602,12 @@ namespace TELNORO.Style.Android.Form.Style
         }
         public override bool Validate()
         {
-            // Without validators the control is marked valid. The method still returns false here,
-            // while the path below returns IsValidated.
+            // Without validators the control is marked valid. The method returns true here, while
+            // the path below returns IsValidated.
             if (Listerner == null)
             {
                 IsValidated = true;
-                return false;
+                return true;
             }
             var Prompt = FormPromptMessage.None ;
             foreach (var validation in Listerner)
