@@ -458,8 +458,8 @@ namespace TELNORO.Style.Android.Form.Style
 
                 MainView.SetHeightWrapContent<ConstraintLayout.LayoutParams>(0)
                     .TopToBottom(_TitleLabel)
-                    .LeftToLeft(_FormRV)
-                    .RightToRight(_FormRV);
+                    .LeftToLeft(ItemView)
+                    .RightToRight(ItemView);
                 MainView.SetMarginTop(16.ToDp());
             }
 
