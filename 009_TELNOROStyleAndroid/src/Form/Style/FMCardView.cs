@@ -70,12 +70,11 @@ namespace TELNORO.Style.Android.Form.Style
 
         public override bool Validate()
         {
-            // With no validators the card counts as validated, yet Validate returns false. Callers
-            // should read IsValidated rather than the return value for this case.
+            // With no validators the card counts as validated and Validate returns true.
             if (Listerner is null)
             {
                 IsValidated = true;
-                return false;
+                return true;
             }
             FormPromptMessage message = FormPromptMessage.None;
             // Validators run in the order given to the constructor, and the first non-None message
@@ -148,8 +147,8 @@ namespace TELNORO.Style.Android.Form.Style
             holder.GetItemViewTypeDelegate = GetItemViewTypeDelegate;
             holder.OnCreateViewHolderDelegate = OnCreateViewHolderDelegate;
             holder.OnViewHolderBindingDelegate = OnViewHolderBindingDelegate;
-            // This uses += on each bind, while the other handlers are plain assignments.
-            holder.TextChangedHandler += TextChanged;
+            // This is a plain assignment on each bind, like the other handlers.
+            holder.TextChangedHandler = TextChanged;
             // Text is set before the click handlers and the data reload, and the setter suppresses
             // its own change event.
             holder.Text = Text;
@@ -532,7 +531,7 @@ namespace TELNORO.Style.Android.Form.Style
             protected internal override bool ShouldReloadViewHolderFromSizeChanged(UIFormRecyclerView form_view, ViewGroup parent_view, Size size, Size old_size, UIPadding margin)
             {
                 UpdateLayout(form_view, size.Width, margin);
-                int count = Count, width = ChildWidth;
+                int count = Count, width = count > 0 ? ChildWidth : 0;
                 for (int i = 0; i < count; i++)
                 {
                     UIFormDataViewHolder view = this[i];
