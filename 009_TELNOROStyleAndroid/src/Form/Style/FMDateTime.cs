@@ -137,6 +137,7 @@ namespace TELNORO.Style.Android.Form.Style
             }
             else if (this.Style == DateTimeStyle.TimeZone)
             {
+                x.Text = Text;
                 x.IconText = "\uf017";
 
             }
