@@ -216,10 +216,10 @@ namespace TELNORO.Style.Android.Form.Style
 
         public override bool Validate()
         {
-            // With no listeners the field counts as validated, yet the method returns false, not
-            // the IsValidated value.
+            // With no listeners the field counts as validated, and the method returns the
+            // IsValidated value.
             if (Listerner == null)
-            { IsValidated = true; return false; }
+            { IsValidated = true; return IsValidated; }
             FormPromptMessage validator = FormPromptMessage.None;
             // The first listener that reports anything other than None wins; later listeners are
             // not consulted.
