@@ -636,7 +636,7 @@ namespace TELNORO.Style.Android.Form.Style
 
         var count = Count;
 
-        var child_width = ChildWidth;
+        var child_width = count > 0 ? ChildWidth : 0;
 
         for (var i = 0; i < count; i++)
         {
