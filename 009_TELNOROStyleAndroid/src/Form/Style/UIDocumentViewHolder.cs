@@ -44,7 +44,8 @@ namespace TELNORO.Style.Android.Form.Style
             }
         }
 
-        public virtual UIRecyclerViewAdapterGetItemIdDelegate GetItemIdDelegate { get; set; }
+        private UIRecyclerViewAdapterGetItemIdDelegate _GetItemIdDelegate;
+        public virtual UIRecyclerViewAdapterGetItemIdDelegate GetItemIdDelegate { get => _GetItemIdDelegate; set { _GetItemIdDelegate = value; _ImageAdapter.GetItemIdDelegate = value; } }
         public virtual UIRecyclerViewAdapterOnBindViewHolderDelegate OnViewHolderBindingDelegate { get; set; }
 
         public virtual Action<int> CameraClickHandler { get; set; }
@@ -129,7 +130,7 @@ namespace TELNORO.Style.Android.Form.Style
             // Count must be set before the strip is expected to show items.
             _ImageAdapter.ItemCountDelegate = () => Count;
             // This copies the delegate that exists when events are wired; assigning
-            // GetItemIdDelegate later does not reach the adapter.
+            // GetItemIdDelegate later reaches the adapter through the property setter.
             _ImageAdapter.GetItemIdDelegate = GetItemIdDelegate;
             // Every thumbnail shares one view type, so all of them come from and return to the
             // same recycled pool.
