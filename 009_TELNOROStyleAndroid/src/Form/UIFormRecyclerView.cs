@@ -103,6 +103,7 @@ namespace TELNORO.Style.Android.Form {
 
             // Stable ids let the adapter match rows to items by FixedId across changes. FixedId
             // must therefore be unique and unchanged for each item.
+            _Adapter = new UIRecyclerViewAdapter();
             _Adapter.HasStableIds = true;
 
             this.SetBackgroundColor(UITheme.Color.Form.Background);
