@@ -508,10 +508,10 @@ namespace TELNORO.Style.Android
 
             public override void NotifyDataSetChanged()
             {
-                // Spacing is computed once, on the first refresh after the tree is built, and is
-                // indexed by TreeLevel. With IconWidth of 28 dp and PaddingX of 25 dp, levels 0, 1
+                // Spacing is computed on the first refresh after the tree is built, or again when it
+                // was cached with fewer levels, and is indexed by TreeLevel. With IconWidth of 28 dp and PaddingX of 25 dp, levels 0, 1
                 // and 2 get 25, 53 and 81 dp.
-                if (Controller.Style == UIStyle.TreeView && _TreeViewSpacing == null)
+                if (Controller.Style == UIStyle.TreeView && (_TreeViewSpacing == null || _TreeViewSpacing.Length < Controller.MaxTreeLevel))
                     _TreeViewSpacing = Enumerable.Range(0, Controller.MaxTreeLevel).Select(x => UIExpanderViewHolder.PaddingX + x * UIExpanderViewHolder.IconWidth).ToArray();
                 _ItemAdapter.NotifyDataSetChanged();
             }
