@@ -125,9 +125,9 @@ namespace TELNORO.Style.Android.UIKit
                 _Recorder.Prepare();
                 _Recorder.Start();
 
-                // Start time is taken from the output file's timestamp; the timer and the length
+                // Start time is taken once recording has started; the timer and the length
                 // check both measure from it.
-                _FileCreationDate = new FileInfo(_Path).LastAccessTime;
+                _FileCreationDate = DateTime.Now;
                 _Timer.Start();
             }
             catch (Exception ex)
@@ -136,6 +136,10 @@ namespace TELNORO.Style.Android.UIKit
                 // Cleared so the Stop reached through Hide does not call Stop or Release on a
                 // recorder that never started.
                 _Recorder = null;
+                if (File.Exists(_Path))
+                {
+                    File.Delete(_Path);
+                }
                 this.Hide();
             }
         }
@@ -159,6 +163,9 @@ namespace TELNORO.Style.Android.UIKit
             }
             catch (Exception ex)
             {
+                _Recorder?.Release();
+                _Recorder = null;
+
                 // Matched by exact message text, so any other wording from the platform shows a
                 // toast and skips the check.
                 if(ex.Message == "stop failed.")
