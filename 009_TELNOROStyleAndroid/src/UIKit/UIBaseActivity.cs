@@ -87,6 +87,8 @@ namespace TELNORO.Style.Android.UIKit
         /// </summary>
         public sealed override ViewGroup ContentView => _ContentTemplate.View;
 
+        public override Boolean ImplementContentView => true;
+
         private TTemplate _ContentTemplate;
 
         protected override View OnCreateContentView()
