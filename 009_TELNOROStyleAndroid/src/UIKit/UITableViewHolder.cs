@@ -446,6 +446,7 @@ namespace TELNORO.Style.Android.UIKit
 
 				protected override void InitEvent()
 				{
+					_Button.Clickable = false;
 					base.ItemView.Click += (s, e) =>
 					{
 						if (AdapterPosition != RecyclerView.NoPosition)
