@@ -549,7 +549,7 @@ namespace TELNORO.Style.Android.UIKit
         {
             // The named colours are passed positionally into the background slots, so their order
             // decides which button gets which background.
-            return TripleButtons(context, button1_Text, button2_Text, button3_Text, UITheme.Color.Button.Title, UITheme.Color.Button.Title, UITheme.Color.Button.Title, global::Android.Graphics.Color.Red, global::Android.Graphics.Color.Rgb(6, 197, 127), UITheme.Color.Button.Background);
+            return TripleButtons(context, button1_Text, button2_Text, button3_Text, UITheme.Color.Button.Title, UITheme.Color.Button.Title, UITheme.Color.Button.Title, UITheme.Color.Button.Background, global::Android.Graphics.Color.Rgb(6, 197, 127), global::Android.Graphics.Color.Red);
         }
 
         public static UITripleView<UITextButton, UITextButton, UITextButton> ThemeTripleButtonsVertical(Context context, string button1_Text, string button2_Text, string button3_Text)
@@ -559,7 +559,7 @@ namespace TELNORO.Style.Android.UIKit
 
         public static UITripleView<UITextButton, UITextButton, UITextButton> TripleButtons(Context context, string button1_Text, string button2_Text, string button3_Text, global::Android.Graphics.Color button1_Text_color, global::Android.Graphics.Color button2_Text_color, global::Android.Graphics.Color button3_Text_color, global::Android.Graphics.Color button1_background_color, global::Android.Graphics.Color button2_background_color, global::Android.Graphics.Color button3_background_color)
         {
-            UITextButton button1 = Rectangle(context, button1_Text, 15, button1_Text_color, button3_background_color);
+            UITextButton button1 = Rectangle(context, button1_Text, 15, button1_Text_color, button1_background_color);
             button1.SetWidthWrapContentHeightMatchParent<LinearLayout.LayoutParams>();
             button1.SetDpPadding(18, 18);
             // All three buttons have a weight of 1, so they share the row width equally after
@@ -570,7 +570,7 @@ namespace TELNORO.Style.Android.UIKit
             button2.SetDpPadding(18, 18);
             button2.SetMargin(70, 0, 70, 0);
             button2.SetLinearWeight(1);
-            UITextButton button3 = Rectangle(context, button3_Text, 15, button3_Text_color, button1_background_color);
+            UITextButton button3 = Rectangle(context, button3_Text, 15, button3_Text_color, button3_background_color);
             button3.SetWidthWrapContentHeightMatchParent<LinearLayout.LayoutParams>();
             button3.SetDpPadding(18, 18);
             button3.SetLinearWeight(1);
@@ -580,7 +580,7 @@ namespace TELNORO.Style.Android.UIKit
 
         public static UITripleView<UITextButton, UITextButton, UITextButton> TripleButtonsVertical(Context context, string button1_Text, string button2_Text, string button3_Text, global::Android.Graphics.Color button1_Text_color, global::Android.Graphics.Color button2_Text_color, global::Android.Graphics.Color button3_Text_color, global::Android.Graphics.Color button1_background_color, global::Android.Graphics.Color button2_background_color, global::Android.Graphics.Color button3_background_color)
         {
-            UITextButton button1 = Rectangle(context, button1_Text, 15, button1_Text_color, button3_background_color);
+            UITextButton button1 = Rectangle(context, button1_Text, 15, button1_Text_color, button1_background_color);
             button1.SetWidthMatchParentHeightWrapContent<LinearLayout.LayoutParams>();
             // The height is fixed at 50 dp after the wrap-content parameters are set. Reordering
             // these two steps would undo the fixed height.
@@ -590,7 +590,7 @@ namespace TELNORO.Style.Android.UIKit
             button2.SetWidthMatchParentHeightWrapContent<LinearLayout.LayoutParams>();
             button2.LayoutParameters.Height = AndroidUtilities.ToDp(50);
             button2.SetDpMargin(0, 10, 0, 10);
-            UITextButton button3 = Rectangle(context, button3_Text, 15, button3_Text_color, button1_background_color);
+            UITextButton button3 = Rectangle(context, button3_Text, 15, button3_Text_color, button3_background_color);
             button3.SetWidthMatchParentHeightWrapContent<LinearLayout.LayoutParams>();
             button3.LayoutParameters.Height = AndroidUtilities.ToDp(50);
             button3.SetDpMargin(0, 10, 0, 10);
