@@ -436,16 +436,11 @@ namespace TELNORO.Style.Android.UIKit
                 .SetColor(stroke_color, new UIControlState[] { UIControlState.Unselected })
                 .SetColor(stroke_color, new UIControlState[] { UIControlState.Disabled });
 
-            return SolidStrokeRectangleRippleDrawable(corner_radius_dp: 4,
-                    stroke_width_dp: 1,
+            return SolidStrokeRectangleRippleDrawable(corner_radius_dp: corner_radius_dp,
+                    stroke_width_dp: stroke_width_dp,
                     stroke_color: stroke_color_state_list,
-                    background_color: new UIColorState()
-                                                .SetColor(Color.Blue, new UIControlState[] { UIControlState.Checked })
-                                                .SetColor(Color.Yellow, new UIControlState[] { UIControlState.Focused })
-                                                .SetColor(Color.Green, new UIControlState[] { UIControlState.Unselected })
-                                                .SetColor(Color.Purple, new UIControlState[] { UIControlState.Unselected })
-                                                .SetColor(Color.Red, new UIControlState[] { UIControlState.Disabled }),
-                    ripple_color: UITheme.Color.Ripple.ToColorStateList());
+                    background_color: background_color.ToColorStateList(),
+                    ripple_color: ripple_color.ToColorStateList());
         }
         /// <summary>
         /// Every color is a state list, so the border, the fill and the ripple can each react to
