@@ -31,7 +31,7 @@ namespace InspectionAndroid.Activities
         public string PasswordText
         {
             get => _CredentialInput[1];
-            set => SetInputValue(0,_CredentialInput[1] = value);
+            set => SetInputValue(1,_CredentialInput[1] = value);
         }
         
         private bool[] _EnabledInput = new bool[] { true, true };
@@ -45,16 +45,16 @@ namespace InspectionAndroid.Activities
         public bool PasswordEnabled
         {
             get => _EnabledInput[1];
-            set => SetInputValue(0,_EnabledInput[1] = value);
+            set => SetInputValue(1,_EnabledInput[1] = value);
         }
 
         /// <summary>
-        /// Refreshes the given table row so the input view rebinds from the backing arrays. The
+        /// Refreshes the given section's row so the input view rebinds from the backing arrays. The
         /// value argument is not read.
         /// </summary>
-        private void SetInputValue(int position,object value)
+        private void SetInputValue(int section,object value)
         {
-            ContentTemplate.NotifyItemChanged(position);
+            ContentTemplate.NotifyItemChanged(section, 0);
         }
         
         protected override void InitNavigation()
