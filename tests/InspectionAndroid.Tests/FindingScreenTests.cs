@@ -282,6 +282,8 @@ namespace InspectionAndroid.Tests
             Assert.Equal("Loose handrail on the bridge wing", Value("SELECT DESCRIPTION FROM TELNORO_FINDING WHERE FINDING_ITEM_ID = @P0", id));
             Assert.Equal("202", Value("SELECT LOC_ID FROM TELNORO_RPT_TRX WHERE RPT_REC = @P0", id));
 
+            // Deleting a finding rests on the report-event grant, not on the audit/inspection one.
+            AppSetting.IS_REPORT_AU_IA_GRANTED = 11;
             Delete("Finding |");
 
             Assert.Equal(new object[] { -1m, -1m }, Rows("SELECT REC_DELETED FROM TELNORO_FINDING UNION ALL SELECT REC_DELETED FROM TELNORO_RPT_TRX").Select(x => x["REC_DELETED"]));

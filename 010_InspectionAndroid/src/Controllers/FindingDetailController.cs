@@ -94,7 +94,7 @@ namespace InspectionAndroid.Controllers
 
         // Only saved reports can be deleted, at permission level 13, and never when IS_TRANSFER is
         // -1.
-        public bool Deletable => !IsNewReport && AppSetting.IS_REPORT_AU_IA_GRANTED >= 13 && Report?.IS_TRANSFER != -1;
+        public bool Deletable => !IsNewReport && AppSetting.IS_REPORT_EVENT_GRANTED >= 13 && Report?.IS_TRANSFER != -1;
 
         public string TypeKey => _FindingInput.Value;
 
