@@ -268,6 +268,10 @@ namespace InspectionAndroid.Tests
             Assert.Contains("Advanced Search", Host.Screen());
             Assert.Contains("1.1.2 | Mooring lines in good order", Host.Screen());
             Assert.DoesNotContain("1.1.1", Host.Screen());
+            Type("Search", "hull");
+            WaitFor("1.1.2", present: false);
+            Type("hull", "mooring");
+            WaitFor("1.1.2 | Mooring lines in good order");
         }
 
         [Fact]

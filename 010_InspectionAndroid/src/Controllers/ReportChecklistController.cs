@@ -632,9 +632,8 @@ namespace InspectionAndroid.Controllers {
             if (collection == null) return new List<InstanceObject<Instance, CHECKLIST_ITEM>>();
             text = text?.ToLower();
             var r = (List<InstanceObject<Instance, CHECKLIST_ITEM>>) collection;
-            // Because of precedence this reads as (text?.IsNullOrWhiteSpace() ?? (true || match)).
-            // A null text passes everything through.
-            return r.Where(x => text?.IsNullOrWhiteSpace() ?? true || ApplicationController.HasTextContain(text, x.Source.CHECKLISTITEM_CODE, x.Source.DESCRIPTION))
+            // Null or blank text passes everything through. Otherwise items must match the text.
+            return r.Where(x => (text?.IsNullOrWhiteSpace() ?? true) || ApplicationController.HasTextContain(text, x.Source.CHECKLISTITEM_CODE, x.Source.DESCRIPTION))
                     .GroupBy(x => ((CHECKLIST)x.Source).PARENT_RECID)
                     .Select(x => new SortList<InstanceObject<Instance, CHECKLIST>, InstanceObject<Instance, CHECKLIST_ITEM>>(section.First(v => v.Source.REC_ID == x.Key), x.ToList()))
                     .OrderBy(x => x.Key.Source.SEQ_NUMBER)
@@ -645,7 +644,7 @@ namespace InspectionAndroid.Controllers {
             if (collection == null) return new List<InstanceObject<Instance, CHECKLIST_ITEM>>();
             text = text?.ToLower();
             var r = (List<InstanceObject<Instance, CHECKLIST_ITEM>>) collection;
-            return r.Where(x => text?.IsNullOrWhiteSpace() ?? true || ApplicationController.HasTextContain(text, x.Source.CHECKLISTITEM_CODE, x.Source.DESCRIPTION))
+            return r.Where(x => (text?.IsNullOrWhiteSpace() ?? true) || ApplicationController.HasTextContain(text, x.Source.CHECKLISTITEM_CODE, x.Source.DESCRIPTION))
                     .GroupBy(x => x.Source.HASHTAG)
                     .Select(x => new SortList<InstanceObject<Instance, CHECKLIST>, InstanceObject<Instance, CHECKLIST_ITEM>>(htag.First(v => v.Source.REC_ID == x.Key), x.ToList()))
                     .OrderBy(x => x.Key.Source.SEQ_NUMBER)
