@@ -133,8 +133,12 @@ namespace InspectionAndroid.Controllers
             }
             else if (mode == 11)
             {
-                // Throws if the report isn't in the list, since FindIndex then gives -1.
-                ReportList.List[ReportList.List.FindIndex(x => x.Source.RPT_REC == report.RPT_REC)] = new InstanceObject<Instance, REPORT_INFO>(new Instance { Id = report.RPT_REC.GetHashCode() }, report);
+                // Replaces the report only when it is already in the list.
+                var index = ReportList.List.FindIndex(x => x.Source.RPT_REC == report.RPT_REC);
+                if (index >= 0)
+                {
+                    ReportList.List[index] = new InstanceObject<Instance, REPORT_INFO>(new Instance { Id = report.RPT_REC.GetHashCode() }, report);
+                }
             }
             else
             {
