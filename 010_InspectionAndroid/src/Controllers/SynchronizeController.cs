@@ -206,7 +206,7 @@ namespace InspectionAndroid.Controllers
       this.ToastShowShort((string)args[0]);
 
       var controller = new SettingLoginController(this.User.USERID);
-      var source = new CancellationTokenSource();
+      var source = CancellationTokenSource.CreateLinkedTokenSource(this._CancellationTokenSource.Token);
       TELNORO_SEC_USER user = null;
 
       controller.OnSubmitted += (v, u) =>
@@ -220,7 +220,7 @@ namespace InspectionAndroid.Controllers
         this.IUIActivity.StartActivity(ApplicationController.GetNavController(controller));
       });
 
-      // Waits with no time limit. Only the submit handler cancelling the source ends the wait.
+      // Waits with no time limit. The submit handler or a cancel of the synchronization ends the wait.
       await UtilTask.Delay(Timeout.Infinite, source.Token);
 
       // If the wait ends without a user having been submitted, this throws a cancellation instead
