@@ -488,7 +488,7 @@ namespace InspectionAndroid.CustomLayout.ThemeInputCollection
                 // _List is assigned only after every row is built, so _List and Collection hold
                 // the same records at the same indexes. Add, Remove and Reset all depend on that
                 // index match.
-                _List = value;
+                _List = temp;
                 OnViewPropertyChanged($"{nameof(List)}");
             }
         }
