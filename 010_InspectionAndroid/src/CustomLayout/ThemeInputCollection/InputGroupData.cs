@@ -196,7 +196,7 @@ namespace InspectionAndroid.CustomLayout.ThemeInputCollection
                 _InputRV.SetRecycledViewPool(view.GetRecycledViewPool());
                 // Grid with one span per child in a single vertical row: a count of 3 gives three
                 // equal-width columns.
-                _InputRV.SetLayoutManager(_InputLayoutManager = new GridLayoutManager(view.Context, _Count = count, 1, false)
+                _InputRV.SetLayoutManager(_InputLayoutManager = new GridLayoutManager(view.Context, Math.Max(1, _Count = count), 1, false)
                 {
                     RecycleChildrenOnDetach = true
                 });
@@ -262,7 +262,7 @@ namespace InspectionAndroid.CustomLayout.ThemeInputCollection
             /// </summary>
             private void SetCount(int value)
             {
-                _InputLayoutManager.SpanCount = _Count = value;
+                _InputLayoutManager.SpanCount = Math.Max(1, _Count = value);
                 _InputAdapter.NotifyDataSetChanged();
             }
 
