@@ -87,6 +87,7 @@ namespace InspectionAndroid.CustomLayout.ThemeInputCollection
             // different items.
             view_holder.TextChangedHandler = TextChanged;
             view_holder.SetTitleText(Title, IsMandatory);
+            view_holder.HintText = Hint;
             view_holder.Text = Text;
             // Filters are always set, to an empty array when there is no limit, because recycled
             // holders would otherwise keep the length cap of the item they last showed.
