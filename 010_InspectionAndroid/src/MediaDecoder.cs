@@ -46,12 +46,20 @@ namespace InspectionAndroid
             for (int i = 0; i < pixel.Length; i++)
             {
                 Size size = SizeScale.Rescale(pixel[i], base_image.Width, base_image.Height);
-                using (Bitmap thumbnail = Bitmap.CreateScaledBitmap(base_image, size.Width, size.Height, true))
+                Bitmap thumbnail = Bitmap.CreateScaledBitmap(base_image, size.Width, size.Height, true);
+                try
                 {
                     // Only a ".png" extension, in any case, keeps PNG. Any other or missing
                     // extension writes JPEG at quality 100.
                     string extension = Path.GetExtension(destination[i])?.ToLower();
                     Android.Framework.Core.Application.MediaDecoder.Save(thumbnail, destination[i], extension == ".png" ? Bitmap.CompressFormat.Png : Bitmap.CompressFormat.Jpeg, 100);
+                }
+                finally
+                {
+                    if (!thumbnail.Equals(base_image))
+                    {
+                        thumbnail.Dispose();
+                    }
                 }
             }
             if (stream)
