@@ -23,9 +23,9 @@ namespace Platform.Environment.Android.IO
 			{
 				using (var retriever = new MediaMetadataRetriever())
 				{
-					// AbsoluteUri is passed after the file scheme was stripped in the constructor,
-					// so the retriever gets an absolute path form.
-					retriever.SetDataSource(Uri.AbsoluteUri);
+					// OriginalString is passed after the file scheme was stripped in the constructor,
+					// so the retriever gets a plain path.
+					retriever.SetDataSource(Uri.OriginalString);
 					var duration = retriever.ExtractMetadata(MetadataKey.Duration);
 					// ExtractMetadata gives milliseconds as text, e.g. "61500" becomes 1 minute
 					// 1.5 seconds; a missing value makes Parse throw.
@@ -110,7 +110,7 @@ namespace Platform.Environment.Android.IO
 		}
 		public override Stream GetWriteStream()
 		{
-			return Info.OpenWrite();
+			return Info.Open(FileMode.Create, FileAccess.Write);
 		}
 	}
 }
