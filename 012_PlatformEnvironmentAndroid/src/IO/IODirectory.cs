@@ -115,10 +115,9 @@ namespace Platform.Environment.Android.IO
 		}
 		public override Environment.IO.IOFile CreateTempFileFromExtension(string extension)
 		{
-			// Path.GetExtension keeps only the last suffix and the dots are removed, so
-			// "photo.jpg", ".jpg" and "a.b.jpg" all give "jpg", while "jpg" with no dot gives an
-			// empty extension and a name ending in ".".
-			var file = Initiator.GetFileFromUri(UriAppendPath(Uri, $"{Guid.NewGuid()}.{Path.GetExtension(extension).Replace(".", "")}"));
+			// A dot is put in front, Path.GetExtension keeps only the last suffix and the dots are
+			// removed, so "photo.jpg", ".jpg", "a.b.jpg" and "jpg" all give "jpg".
+			var file = Initiator.GetFileFromUri(UriAppendPath(Uri, $"{Guid.NewGuid()}.{Path.GetExtension("." + extension).Replace(".", "")}"));
 			if (!file.Exists)
 			{
 				file.Create();
@@ -129,7 +128,7 @@ namespace Platform.Environment.Android.IO
 		public override Environment.IO.IOFile CreateTempFileFromExtensionWithTempDirectory(string extension)
 		{
 			var temp_directory = CreateTempDirectory();
-			var file = Initiator.GetFileFromUri(UriAppendPath(temp_directory.Uri, $"{Guid.NewGuid()}.{Path.GetExtension(extension).Replace(".", "")}"));
+			var file = Initiator.GetFileFromUri(UriAppendPath(temp_directory.Uri, $"{Guid.NewGuid()}.{Path.GetExtension("." + extension).Replace(".", "")}"));
 			if (!file.Exists)
 			{
 				file.Create();
