@@ -32,15 +32,15 @@ namespace Platform.Environment.Android.IO
 			if (string.IsNullOrWhiteSpace(Extension)) return;
 
 			// The first entry for the extension supplies the type; an extension with no match
-			// leaves FirstOrDefault null, and reading MediaType then throws.
-			MediaType = new FileTypeDictionary()[Extension].FirstOrDefault().MediaType;
+			// leaves MediaType null.
+			MediaType = new FileTypeDictionary()[Extension].FirstOrDefault()?.MediaType;
 		}
 		public IOFile(FileInfo info) : base(new Uri(info.FullName))
 		{
 			Info = info;
 			if (string.IsNullOrWhiteSpace(Extension)) return;
 
-			MediaType = new FileTypeDictionary()[Extension].FirstOrDefault().MediaType;
+			MediaType = new FileTypeDictionary()[Extension].FirstOrDefault()?.MediaType;
 		}
 		
 		/// <summary>
@@ -108,8 +108,8 @@ namespace Platform.Environment.Android.IO
 		}
 		public override Stream GetWriteStream()
 		{
-			// OpenWrite does not truncate, so writing shorter content leaves the old tail bytes.
-			return Info.OpenWrite();
+			// FileMode.Create truncates an existing file, so no old tail bytes remain.
+			return Info.Open(FileMode.Create, FileAccess.Write);
 		}
 	}
 }
