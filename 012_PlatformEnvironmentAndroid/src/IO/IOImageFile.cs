@@ -116,8 +116,8 @@ namespace Platform.Environment.Android.IO
 		}
 		public override Stream GetWriteStream()
 		{
-			// OpenWrite does not truncate, so writing shorter content leaves the old tail bytes.
-			return Info.OpenWrite();
+			// FileMode.Create truncates, so writing shorter content leaves no old tail bytes.
+			return Info.Open(FileMode.Create, FileAccess.Write);
 		}
 	}
 }
