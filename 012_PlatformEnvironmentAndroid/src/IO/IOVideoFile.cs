@@ -27,7 +27,7 @@ namespace Platform.Environment.Android.IO
 			{
 				using (var retriever = new MediaMetadataRetriever())
 				{
-					retriever.SetDataSource(Uri.AbsoluteUri);
+					retriever.SetDataSource(Uri.OriginalString);
 					var width = retriever.ExtractMetadata(MetadataKey.VideoWidth);
 					var height = retriever.ExtractMetadata(MetadataKey.VideoHeight);
 					// Width and height come back as text, e.g. "1920" and "1080"; a missing value
@@ -43,7 +43,7 @@ namespace Platform.Environment.Android.IO
 			{
 				using (var retriever = new MediaMetadataRetriever())
 				{
-					retriever.SetDataSource(Uri.AbsoluteUri);
+					retriever.SetDataSource(Uri.OriginalString);
 					var duration = retriever.ExtractMetadata(MetadataKey.Duration);
 					// The value is in milliseconds, e.g. "61500" becomes 1 minute 1.5 seconds.
 					return TimeSpan.FromMilliseconds(double.Parse(duration));
@@ -125,8 +125,8 @@ namespace Platform.Environment.Android.IO
 		}
 		public override Stream GetWriteStream()
 		{
-			// OpenWrite does not truncate, so writing shorter content leaves the old tail bytes.
-			return Info.OpenWrite();
+			// FileMode.Create truncates an existing file, so no old tail bytes remain.
+			return Info.Open(FileMode.Create, FileAccess.Write);
 		}
 	}
 }
