@@ -211,8 +211,8 @@ namespace Replicator.Resource.DbClient
 
         /// <summary>
         /// On failure, a message equal to "request id is not found" (case-insensitive) makes it
-        /// recreate the server session and retry. Each retry recreates the session again, so the
-        /// retries have no set limit.
+        /// recreate the server session and retry once. A failure on that retry is thrown to the
+        /// caller.
         /// </summary>
         protected internal async Task<TResult> PostAndDeserializeObjectFromJsonStringAsync<TResult>(string uri, HttpContent content, CancellationToken token = default)
         {
@@ -231,7 +231,12 @@ namespace Replicator.Resource.DbClient
                 {
                     await RequestConnectionAsync();
                     // The same HttpContent instance is sent a second time.
-                    return await PostAndDeserializeObjectFromJsonStringAsync<TResult>(uri, content, token);
+                    HttpResponseMessage retry_response = await Http.PostAsync(uri, content, token);
+
+                    if (!retry_response.IsSuccessStatusCode)
+                        throw await TELNORO.Common.Utilities.Exception.HttpRequestException.CreateDefaultAsync(retry_response);
+
+                    return JsonConvert.DeserializeObject<TResult>(await retry_response.Content.ReadAsStringAsync(), _ResponseJsonSettings);
                 }
 
                 throw;
