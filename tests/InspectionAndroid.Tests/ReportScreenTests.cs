@@ -16,7 +16,7 @@ using static InspectionAndroid.Tests.TestScreen;
 
 namespace InspectionAndroid.Tests
 {
-    // The report jobs behind the login (issue 8): home, the reports list, report detail, the
+    // The report jobs behind the login: home, the reports list, report detail, the
     // checklist with its item screens, and the PDF export, each used through the screen.
     public class ReportScreenTests
     {

@@ -1,5 +1,5 @@
 // Replacement of the office service (stubs/InspectionServer): a small ASP.NET Core service that
-// answers what the app sends (shared/gaps/server.md) from the data it holds. It serves:
+// answers what the app sends from the data it holds. It serves:
 //   GET  /                                   the probe of the sign-in service (text/plain)
 //   POST /v2.10/sign-in                      a token for a user of TELNORO_SEC_USER
 //   GET  /api/system/info                    the product values, DbId and UTC
