@@ -1091,8 +1091,8 @@ CREATE TABLE TELNORO_RPT_MAIN (
     REVIEW_BY                TEXT,
     VSL_FOLLOWUP             REAL,
     OFF_FOLLOWUP             REAL,
-    INVOLAUDIT_CAR           REAL, -- 008 ReportEvent.6.cs writes it (decimal?); the model has no property for it
-    INVOLAUDIT_OBS           REAL, -- 008 ReportEvent.6.cs writes it (decimal?); the model has no property for it
+    INVOLAUDIT_CAR           REAL, -- 008 ReportEvent.CauseAndAction.cs writes it (decimal?); the model has no property for it
+    INVOLAUDIT_OBS           REAL, -- 008 ReportEvent.CauseAndAction.cs writes it (decimal?); the model has no property for it
     REC_DELETED              REAL,
     REC_CREATOR              TEXT,
     REC_CREDATE              TEXT,
