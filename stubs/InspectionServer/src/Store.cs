@@ -1,5 +1,5 @@
 // Replacement of the office service (stubs/InspectionServer): its data. One SQLite file made from
-// the schema that 008 ships (008_TELNOROMobileInspection/Schema/schema.sql, copied beside the
+// the schema that 008 ships (TELNORO.Mobile.Inspection/Schema/schema.sql, copied beside the
 // program) when the file does not exist yet, and the folder that uploaded documents are kept in.
 // Values keep the client's conventions (007 SQLite/SQLiteCommand.cs): dates are stored as
 // "yyyy-MM-dd HH:mm:ss" text, and rows are read back with numbers as decimals and text in either
