@@ -224,9 +224,9 @@ namespace TELNORO.Mobile.Inspection
             AppSetting.REPORT_EVENT_TYPES = ReportEvent.GetReportEventType().ToList();
             // Only the AU, IA and NC overdue values are loaded here; the AI, NA and SFI values are
             // never set in these files.
-            AppSetting.REPORT_AU_OVERDUE = Report.GetReportOverdue("3200");
-            AppSetting.REPORT_IA_OVERDUE = Report.GetReportOverdue("3250");
-            AppSetting.REPORT_NC_OVERDUE = Report.GetReportOverdue("3160");
+            AppSetting.REPORT_AU_OVERDUE = Report.GetReportOverdue(Report.ReportAUId);
+            AppSetting.REPORT_IA_OVERDUE = Report.GetReportOverdue(Report.ReportIAId);
+            AppSetting.REPORT_NC_OVERDUE = Report.GetReportOverdue(ReportEvent.ReportNCId);
         }
 
         /// <summary>

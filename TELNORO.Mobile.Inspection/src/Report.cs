@@ -97,19 +97,19 @@ namespace TELNORO.Mobile.Inspection
             {
                 cat_id = "SAFIR0031";
             }
-            else if (cat_id == "3120")
+            else if (cat_id == ReportEvent.ReportAIId)
             {
                 cat_id = "SAFIR0002";
             }
-            else if (cat_id == "3140")
+            else if (cat_id == ReportEvent.ReportNAId)
             {
                 cat_id = "SAFIR0002C";
             }
-            else if (cat_id == "3160")
+            else if (cat_id == ReportEvent.ReportNCId)
             {
                 cat_id = "SAFIR0029";
             }
-            else if (cat_id == "3180")
+            else if (cat_id == ReportEvent.ReportSFIId)
             {
                 cat_id = "SAFIR0002E";
             }

@@ -129,7 +129,7 @@ namespace TELNORO.Mobile.Inspection
 			// A report CATEGORY_ID of "3200" selects the AU ids. Any other value, including null,
 			// selects the IA ids. The same rule is used when saving, so loaded and saved rows
 			// share a category.
-			string cat_id = info.CATEGORY_ID == "3200" ? AUItemId : IAItemId;
+			string cat_id = info.CATEGORY_ID == Report.ReportAUId ? AUItemId : IAItemId;
 			// GROUP BY keeps one row per template item even when several checklist or TRX rows
 			// join to it.
 			var result = await TELNOROQueryAsync<CHECKLIST_ITEM>(@"SELECT @P0 AS CATEGORY_ID,
@@ -183,7 +183,7 @@ namespace TELNORO.Mobile.Inspection
 
 		public static async Task<List<CHECKLIST_ITEM>> GetChecklistNewItemAsync(REPORT_INFO info)
 		{
-			bool au = info.CATEGORY_ID == "3200";
+			bool au = info.CATEGORY_ID == Report.ReportAUId;
 			// Each branch marks its kind with -1 in NC, OBS or DEF, so loaded items carry a
 			// category like template items. Rows are returned in creation order across all three
 			// kinds.
@@ -267,7 +267,7 @@ namespace TELNORO.Mobile.Inspection
 			return Task.Run(() =>
 			{
 				int i = 0;
-				string category = info.CATEGORY_ID == "3200" ? AUItemId : IAItemId;
+				string category = info.CATEGORY_ID == Report.ReportAUId ? AUItemId : IAItemId;
 				foreach (var item in collection)
 				{
 					// Transferred items and loose items are skipped here; loose items are saved by
@@ -429,7 +429,7 @@ namespace TELNORO.Mobile.Inspection
 							};
 							// category is set in each branch and used for the TRX row and
 							// documents. An invalid index throws before it is read.
-							category = info.CATEGORY_ID == "3200" ? AUNCId : IANCId;
+							category = info.CATEGORY_ID == Report.ReportAUId ? AUNCId : IANCId;
 							if (item.TRX_RECID == null)
 							{
 								TELNOROExecute(ScriptPrepare(nc).ToInsertCommand());
@@ -478,7 +478,7 @@ namespace TELNORO.Mobile.Inspection
 								REC_REVDATE = datetime,
 								REC_REPLDATE = datetime
 							};
-							category = info.CATEGORY_ID == "3200" ? AUObsId : IAObsId;
+							category = info.CATEGORY_ID == Report.ReportAUId ? AUObsId : IAObsId;
 							if (item.TRX_RECID == null)
 							{
 								TELNOROExecute(ScriptPrepare(obs).ToInsertCommand());
@@ -529,7 +529,7 @@ namespace TELNORO.Mobile.Inspection
 								REC_REVDATE = datetime,
 								REC_REPLDATE = datetime
 							};
-							category = info.CATEGORY_ID == "3200" ? AUDefId : IADefId;
+							category = info.CATEGORY_ID == Report.ReportAUId ? AUDefId : IADefId;
 							if (item.TRX_RECID == null)
 							{
 								TELNOROExecute(ScriptPrepare(def).ToInsertCommand());

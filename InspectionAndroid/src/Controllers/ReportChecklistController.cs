@@ -130,7 +130,7 @@ namespace InspectionAndroid.Controllers {
                 Java.Lang.JavaSystem.Gc();
 
                 var report = Report;
-                _Overdue = Report.CATEGORY_ID == "3200" ? AppSetting.REPORT_AU_OVERDUE : AppSetting.REPORT_IA_OVERDUE;
+                _Overdue = Report.CATEGORY_ID == ReportDetailController.AUType ? AppSetting.REPORT_AU_OVERDUE : AppSetting.REPORT_IA_OVERDUE;
 
                 _TemplateList = (await ReportChecklist.GetChecklistTemplateAsync(report)).ToInstanceList(x => new Instance(_IdLastCount++));
                 _GroupList = (await ReportChecklist.GetChecklistGroupAsync(report)).ToInstanceList(x => new Instance(_IdLastCount++));

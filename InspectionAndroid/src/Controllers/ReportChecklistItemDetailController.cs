@@ -182,7 +182,7 @@ namespace InspectionAndroid.Controllers
         {
             // Category "3200" is labelled Audit. Every other category is labelled Inspection, and
             // the label is used in validation messages.
-            ReportTypeName = (Report.CATEGORY_ID == "3200") ? "Audit" : "Inspection";
+            ReportTypeName = (Report.CATEGORY_ID == ReportDetailController.AUType) ? "Audit" : "Inspection";
 
             // Set default date
             DefaultIssuedDate = Report.INSPECT_DATE_FROM ?? AppSetting.DEVICE_DATE_NOW;

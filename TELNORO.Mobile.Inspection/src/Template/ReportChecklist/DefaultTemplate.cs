@@ -167,7 +167,7 @@ namespace TELNORO.Mobile.Inspection.Template.ReportChecklist
             // CATEGORY_ID is fixed by the query's CASE: "3200" for an audit (AU) and "3250"
             // otherwise. When no row is found the comparison is false, so the title falls back to
             // "Inspection Report".
-            string title = (string)vessel?["CATEGORY_ID"] == "3200" ? "Audit Report" : "Inspection Report";
+            string title = (string)vessel?["CATEGORY_ID"] == Inspection.Report.ReportAUId ? "Audit Report" : "Inspection Report";
             string v_name = (string)vessel?["VESSEL_NAME"] ?? "-";
 
             // A single date is printed when the start equals the end, and "from - to" otherwise.
@@ -177,7 +177,7 @@ namespace TELNORO.Mobile.Inspection.Template.ReportChecklist
             string cat = (string)vessel?["CATEGORY"] ?? "-";
             string type = (string)vessel?["TYPE"] ?? "-";
             string port = (string)vessel?["PORT"] ?? "-";
-            string inspector_title = (string)vessel?["CATEGORY_ID"] == "3200" ? "Auditor" : "Inspector";
+            string inspector_title = (string)vessel?["CATEGORY_ID"] == Inspection.Report.ReportAUId ? "Auditor" : "Inspector";
             string inspector = (string)vessel?["INSPECTOR"] ?? "-";
             string description = (string)vessel?["DESCRIPTION"] ?? "-";
 
