@@ -216,7 +216,7 @@ namespace Replicator.Resource.DbClient
         /// </summary>
         protected internal async Task<TResult> PostAndDeserializeObjectFromJsonStringAsync<TResult>(string uri, HttpContent content, CancellationToken token = default)
         {
-            try
+            async Task<TResult> PostAsync()
             {
                 HttpResponseMessage response = await Http.PostAsync(uri, content, token);
 
@@ -225,18 +225,18 @@ namespace Replicator.Resource.DbClient
 
                 return JsonConvert.DeserializeObject<TResult>(await response.Content.ReadAsStringAsync(), _ResponseJsonSettings);
             }
+
+            try
+            {
+                return await PostAsync();
+            }
             catch (Exception ex) 
             {
                 if (ex.Message?.ToLower() == "request id is not found") 
                 {
                     await RequestConnectionAsync();
                     // The same HttpContent instance is sent a second time.
-                    HttpResponseMessage retry_response = await Http.PostAsync(uri, content, token);
-
-                    if (!retry_response.IsSuccessStatusCode)
-                        throw await TELNORO.Common.Utilities.Exception.HttpRequestException.CreateDefaultAsync(retry_response);
-
-                    return JsonConvert.DeserializeObject<TResult>(await retry_response.Content.ReadAsStringAsync(), _ResponseJsonSettings);
+                    return await PostAsync();
                 }
 
                 throw;
