@@ -40,6 +40,7 @@ namespace Replicator
 		public Transfer(ITransferListener listerner)
 		{
 			this._Listerner = listerner;
+			this.BufferSize = 1024;
 		}
 
 		public Transfer(ITransferListener listerner, String? source, Int32 buffer_size)

@@ -65,10 +65,10 @@ namespace TELNORO.Style.Android.Form {
                     value.CollectionChanged += FormCollection_CollectionChanged;
                     value.MethodInvoked += FormCollection_MethodInvoked;
                     value.ViewChanged += FormCollection_ViewChanged;
-                    // A full rebind is needed because every position may now point at a different
-                    // item.
-                    _Adapter.NotifyDataSetChanged();
                 }
+                // A full rebind is needed because every position may now point at a different
+                // item, or at none once the collection is null.
+                _Adapter.NotifyDataSetChanged();
             }
 
         }

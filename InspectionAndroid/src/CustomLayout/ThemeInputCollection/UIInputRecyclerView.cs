@@ -41,11 +41,10 @@ namespace InspectionAndroid.CustomLayout.ThemeInputCollection
                 {
                     value.CollectionChanged += InputCollection_CollectionChanged;
                     value.ViewPropertyChanged += InputCollection_ViewPropertyChanged;
-
-                    // Setting null removes handlers but issues no notify; the item count delegate
-                    // then reports 0.
-                    _Adapter.NotifyDataSetChanged();
                 }
+
+                // Setting null notifies too, so the rows go and the item count delegate reports 0.
+                _Adapter.NotifyDataSetChanged();
             }
         }
 
